@@ -1,0 +1,316 @@
+namespace Obrotro.PasswordManager.UI.CmoTypes.Deployment
+{
+	using System;
+	using System.Collections.Specialized;
+	using System.Windows.Forms;
+	using System.ComponentModel;
+
+	using Obrotro.CMI.CmiInterface;
+
+	using Obrotro.PasswordManager.Admin.Entities;
+	using Obrotro.PasswordManager.Admin.Entities.Exceptions;
+	using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
+	using Obrotro.PasswordManager.Admin.CommonUI.Data;
+	using Obrotro.PasswordManager.UI.DataObject;
+	using Obrotro.PasswordManager.UI.Forms;
+	using Obrotro.PasswordManager.UI.Localisation;
+
+	/// <summary>
+	/// This class represents a task to generate a provisioning template
+	/// </summary>
+	[Serializable]
+	class TaskGenerateProvisioningTemplate : ICmiTask2
+	{
+		/// <summary>
+		/// The class is [Serializable], so this field is kept out of its serialized state. It holds
+		/// the deployment from Activate until HandleFileOk reads it. After deserialization it is
+		/// null until Activate sets it.
+		/// </summary>
+		[NonSerialized]
+		private IDeployment m_deployment;
+
+		///<summary>Constructor</summary>
+		public TaskGenerateProvisioningTemplate()
+		{}
+
+		/// <summary>
+		/// A localized, human readable name for the task.  This should be written
+		/// as a sentence.  For example, "Rename workstation."
+		/// </summary>
+		public string LocalisedName
+		{
+			get
+			{
+				return LocalisedString.Load("PasswordManager_Task_", "Generate_Provisioning_Template");
+			}
+		}
+
+		/// <summary>
+		/// A longer, localized description of the nature of the task.  For example:
+		/// "Enter a new name for the workstation."
+		/// </summary>
+		public string LocalisedDescription
+		{
+			get
+			{
+				return LocalisedString.Load("PasswordManager_Task_", "Generate_Provisioning_Template_Description");
+			}
+		}
+
+		/// <summary>
+		/// A boolean that indicates whether the task can take multiple CMOs as selected in the
+		/// tree view(true) or if only the first CMO in the selection should be passed
+		/// (false).  If true, theCmos will contain all CMOs that were selected on the tree view.
+		/// </summary>
+		public bool MultiSelectAllowed
+		{
+			get
+			{
+				return false;	//false, because this runs on just one of the selected CMOs
+			}
+		}
+
+		/// <summary>
+		/// The small icon that is to appear in the detail pane when this node is selected
+		/// </summary>
+		public System.Drawing.Image SmallIcon
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// The large icon that appears in the task list
+		/// </summary>
+		public System.Drawing.Image LargeIcon
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Boolean indicates the task is a common task
+		/// </summary>
+		public bool CommonTask
+		{
+			get
+			{
+				return true;
+			}
+		}
+
+		/// <summary>
+		/// Generate Provisioning should appear after the other types of task, order is determined by priority, descending
+		/// </summary>
+		public int TaskPriority
+		{
+			get
+			{
+				// This is the same value as the Import task, so these two tie among the deployment
+				// tasks.
+				return 20;
+			}
+		}
+        
+		/// <summary>
+		/// The location that we want to appear in the right hand column in the detail view
+		/// </summary>
+		/// <remarks>This is only ever displayed for the user when the task is a common task.</remarks>
+		public string MenuLocationLocalisedName
+		{
+			get
+			{
+				return "";
+			}
+		}
+
+		/// <summary>
+		/// The task type, which should be one of the defined values in TaskType
+		/// </summary>
+		public TaskType TaskType
+		{
+			get
+			{
+				return TaskType.Action;
+			}
+		}
+
+		/// <summary>
+		/// If this task is attached to a search, this should return an ICannedSearch interface that
+		/// implements a search.  This may return null if there is no canned search.  This is in addition
+		/// to being abled to return a parameter to be added to the search and a search to use when selected.
+		/// </summary>
+		public ICannedSearch SearchQuery
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// A bit of data about to be passed to a dynamic search generator.  This is used to localise
+		/// searches and allow for parameterised searches to be created.
+		/// </summary>
+		public object SearchOperand
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// While the position of the menu must be defined in the method createMenu,
+		/// the wording of this name is instead pulled from the extension using this
+		/// method.  A return value of null or the empty string "" indicates that
+		/// this task does not appear in the MMC's New Task menu.
+		/// </summary>
+		public string MMCNewMenuName
+		{
+			get
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// If the task's TaskType is TaskType.Navigation or TaskType.Attributes, then this
+		/// method will be called to create a viewer control that is hosted in the content
+		/// pane.
+		/// </summary>
+		/// <param name="extension">The extension interface that is used to do work of
+		/// the extension.</param>
+		/// <param name="theCmos">The selected CMOs, which is to say, the CMOS
+		/// that were selected in the tree view when the user browsed to this task.</param>
+		/// <returns>A UserControl to use to view the tree, which will be placed in the content control.
+		/// Return null if there is no control to be displayed.</returns>
+		public UserControl CreateViewControl(ICmiExtension extension, CollectionOfICmo theCmos)
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// Sent when the task is activated.  If the task is a simple action type task, or
+		/// it kicks off a wizard (or some process that keeps running after the method returns),
+		/// then all of the work should be done here and the method should return null without
+		/// doing anything else.  If performing the task creates a control that will stay in
+		/// the content pane, then that control should be created here and returned.
+		/// </summary>
+		/// <param name="context">An object that identifies the context in which the extension is running</param>
+		/// <param name="extension">The extension interface that is used to do work of
+		/// the extension.</param>
+		/// <param name="theCmos">The CMOs the user has selected that the task is to act upon.</param>
+		/// <returns>Null if the task completes (or starts a process that completes without
+		/// further user interaction) within this call or the a user control that is to
+		/// be displayed in the results pane.</returns>
+		/// <exception cref="Obrotro.CMI.CmiInterface.SelectionsNotActivatableException">This
+		/// exception must be thrown by any task that cannot start because the selection
+		/// is not valid for the task in question.
+		public ICmiTask Activate(object context, ICmiExtension extension, CollectionOfICmo theCmos)
+		{
+			// This is not expected to run, since the host uses the five-argument overload when a
+			// task defines it. Throwing makes an unexpected call surface at once.
+			throw new ApplicationException("This method should never be called");
+		}
+
+		/// <summary>
+		/// This method is a version of the Activate that takes the path and the framework interface.
+		/// This version of the Activate method is called when the node (the ICmiTask) has this
+		/// method defined and that method is not null.  The equivalent method without this
+		/// extended parameter list is not called in this case at all.
+		/// </summary>
+		/// <param name="context">An object that identifies where the task is being activated</param>
+		/// <param name="extension">An interface to the extension</param>
+		/// <param name="theCmos">The currently selected CMOs</param>
+		/// <param name="path">The path to the CMO that is on-screen right now</param>
+		/// <param name="framework">The ICmiFramework interface for the codebase</param>
+		/// <returns></returns>
+		public ICmiTask Activate(object context, ICmiExtension extension, CollectionOfICmo theCmos, StringCollection path, ICmiFramework2 framework)
+		{
+			// The PSync synchronization type does not support this feature. The check runs before
+			// the try and before any deployment is loaded.
+			if (CmiExtension.DataContainer.SynchronizationType.Type == SyncTypes.PSync)
+			{
+				Display.Error("FeatureNotSupportedOnNovell");
+				return null;
+			}
+
+			try
+			{
+				DeploymentCmo cmo = theCmos[0] as DeploymentCmo;
+				DeploymentData deploymentData = new DeploymentData(cmo.Name, cmo.Guid);	
+				// The retired check comes before the provisioning check, so a retired deployment
+				// reports as retired even when provisioning is also disabled.
+				if( deploymentData.Deployment.IsRetired )
+				{
+					Display.Error("DeploymentRetired");
+					return null;
+				}
+
+				// Disabled provisioning is shown as a warning rather than an error, and stops
+				// before the save dialog opens.
+				if (!deploymentData.EnableProvisioningService)
+				{
+					Display.Warning("ProvisionDisabled");
+					return null;
+				}
+
+				// This is kept in a field because HandleFileOk is a CancelEventHandler and
+				// receives only the dialog and its event arguments.
+				m_deployment = deploymentData.Deployment;
+
+				SaveFileDialog saveFileDialog = new SaveFileDialog();
+				// The extension is applied when the user types a name without one.
+				saveFileDialog.DefaultExt = "xml";
+				saveFileDialog.Filter = LocalisedString.Load("PasswordManager_FileFilter_", "XmlOnly");
+				saveFileDialog.OverwritePrompt = true;
+				saveFileDialog.Title = LocalisedString.Load("PasswordManager_Task_", "Generate_Provisioning_Template_Save_File");
+				// The template form is opened from this FileOk handler, so it appears while the
+				// save dialog is still up. The save dialog closes only once that form is
+				// dismissed. A cancelled save dialog never raises FileOk, so nothing runs.
+				saveFileDialog.FileOk += new CancelEventHandler(HandleFileOk);
+				saveFileDialog.ShowDialog(framework.DiscoveryLock);
+			}
+			catch( System.Exception ex )
+			{
+				// There is no EntityNotFoundException handler here. A missing deployment goes
+				// through the general handler and the tree is not rediscovered.
+				Helper.ProcessGeneralException(ex);
+			}
+
+			return null;
+		}
+
+		/// <summary>
+		/// Tells the user interface to open this task in a new
+		/// window
+		/// </summary>
+		public bool OpensInNewWindows
+		{
+			get { return false; }
+		}
+
+		private void HandleFileOk(object sender, CancelEventArgs e)
+		{
+			try
+			{
+				// sender is the SaveFileDialog this handler was attached to in Activate.
+				String outPutFileName = (sender as SaveFileDialog).FileName;
+				GenerateProvisioningTemplateForm f = new GenerateProvisioningTemplateForm(m_deployment, outPutFileName, null);
+				f.ShowDialog();
+			}
+			catch( System.Exception ex )
+			{
+				// Exceptions are caught here so none escape the dialog's event. e.Cancel stays
+				// false, so the save dialog still closes after a failure.
+				Helper.ProcessGeneralException(ex);
+			}
+		}
+	}
+
+}
