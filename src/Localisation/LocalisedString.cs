@@ -57,6 +57,7 @@ namespace Obrotro.PasswordManager.UI.Localisation
             // Must run before any Load call. This includes the MSAuthLangHelper static
             // constructor, which loads strings through Globals.LocalizedStrings.
             Globals.LocalizedStrings = new IronringLocalizedStrings();
+            Globals.LocalizedStrings.RegisterAssembly(typeof(LocalisedString).Assembly, "Obrotro.PasswordManager.UI.Localisation.Strings");
         }
 
 

@@ -1,0 +1,10 @@
+// Stand-in for the entities library's store reference (outside code).
+namespace Obrotro.PasswordManager.Admin.Entities
+{
+    /// <summary>
+    /// A reference to the central store that the managers read and write.
+    /// </summary>
+    public interface IStorageReference
+    {
+    }
+}
