@@ -6,5 +6,14 @@ namespace Obrotro.PasswordManager.Admin.Entities
     /// </summary>
     public interface IStorageReference
     {
+        /// <summary>
+        /// The sync point that the store is reached through.
+        /// </summary>
+        ISyncPointReference SyncPointReference { get; }
+
+        /// <summary>
+        /// The folder that holds the store's files.
+        /// </summary>
+        string Location { get; }
     }
 }

@@ -10,6 +10,8 @@ namespace Obrotro.PasswordManager.Admin.CommonUI.Data
     public static class Globals
     {
         private static LocalizedStringsBase m_localizedStrings;
+        private static DataContainer m_dataContainer = new DataContainer();
+        private static string m_helpFile = "PasswordManagerConsole.chm";
 
         /// <summary>
         /// The string library that the program registers; null until then.
@@ -18,6 +20,24 @@ namespace Obrotro.PasswordManager.Admin.CommonUI.Data
         {
             get { return m_localizedStrings; }
             set { m_localizedStrings = value; }
+        }
+
+        /// <summary>
+        /// The console's settings: where the central store is and how the services are reached.
+        /// The store folder is DataContainer.SynchronizationType.CentralStoreDetails.
+        /// </summary>
+        public static DataContainer DataContainer
+        {
+            get { return m_dataContainer; }
+        }
+
+        /// <summary>
+        /// The console's help file.
+        /// </summary>
+        public static string HelpFile
+        {
+            get { return m_helpFile; }
+            set { m_helpFile = value; }
         }
     }
 }

@@ -27,5 +27,26 @@ namespace Obrotro.PasswordManager.Admin.CommonUI.Helpers
             Display.Error("GeneralException", exception.Message);
             return DisplayAction.NoAction;
         }
+
+        /// <summary>
+        /// True when the central store's folder is there; else shows the error and answers false.
+        /// </summary>
+        public static bool CheckDataStoreWithPrompt(Obrotro.PasswordManager.Admin.Entities.IStorageReference store)
+        {
+            if (store == null || !System.IO.Directory.Exists(store.Location))
+            {
+                Display.Error("CentralStoreNotFound", (store == null) ? string.Empty : store.Location);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Gives the control an accessible name made of the texts, in order.
+        /// </summary>
+        public static void BuildAccessibleName(System.Windows.Forms.Control control, params string[] texts)
+        {
+            control.AccessibleName = string.Join(" ", texts);
+        }
     }
 }
