@@ -6,6 +6,7 @@ namespace Obrotro.PasswordManager.UI
     /// </summary>
     internal enum DataTimeUnitType
     {
+        Second,
         Day,
         Hour,
         Minute,

@@ -18,6 +18,9 @@ using Obrotro.PasswordManager.SyncPointClient.Exceptions;
 using System.Collections.Generic;
 using Obrotro.PasswordManager.Admin.Security;
 using Obrotro.PasswordManager.Admin.Utilities.Validations;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
+using Security = Obrotro.PasswordManager.Admin.Security;
 
 namespace Obrotro.PasswordManager.UI.DataObject
 {

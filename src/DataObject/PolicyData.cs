@@ -16,6 +16,7 @@ using Obrotro.PasswordManager.UI.Localisation;
 
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 
 namespace Obrotro.PasswordManager.UI.DataObject
 {
