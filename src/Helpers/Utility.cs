@@ -13,7 +13,6 @@ using Obrotro.PasswordManager.SyncPointClient.Exceptions;
 using Obrotro.PasswordManager.Admin.Utilities.Exceptions;
 using Obrotro.PasswordManager.Admin.Utilities.Validations;
 using Obrotro.PasswordManager.UI.DataObject;
-using Obrotro.PasswordManager.UI.Wizards;
 
 namespace Obrotro.PasswordManager.UI.Helpers
 {

@@ -73,6 +73,10 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
             new DeploymentManager().ReadDeploymentByGuid(store, deployment.Guid, true);
             ApplicationGroupList groups = CentralStore.Read<ApplicationGroupList>(store, Kind);
             ApplicationGroup added = (ApplicationGroup)group;
+            if (groups.Exists(delegate(ApplicationGroup g) { return CentralStore.SameGuid(g.Guid, added.Guid); }))
+            {
+                throw new EntityAlreadyExistsException(Kind, added.Name);
+            }
             added.DeploymentGuid = deployment.Guid;
             CheckFree(groups, added);
             groups.Add(added);
