@@ -57,8 +57,8 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
         /// The next three namespace URIs are bound to XPath prefixes: ctxs and reset for the
         /// request document, spml for the service's error elements.
         /// </summary>
-        private const string nsProvision = "http://obrotro.com/Provision";
-        private const string nsReset = "http://obrotro.com/Provision/reset";
+        private const string nsProvision = "http://provision.example/Provision";
+        private const string nsReset = "http://provision.example/Provision/reset";
         private const string nsSPML = "urn:oasis:names:tc:SPML:2:0";
         /// <summary>
         /// Read from HKEY_LOCAL_MACHINE. When the key or a value is absent, the defaults passed to
