@@ -38,7 +38,7 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
         {
             XmlDocument doc = CreateResetRequest(userFQDNToReset);
             serviceRunningPage1.labelDescription.Text = LocalisedString.Load("PasswordManager_Provisioning_", "ResetDescription");
-            serviceRunningPage1.ProcessRequests(doc, ProvisionSvcURL);
+            this.Shown += delegate { serviceRunningPage1.ProcessRequests(doc, ProvisionSvcURL); };
             return base.ShowDialog();
         }
 

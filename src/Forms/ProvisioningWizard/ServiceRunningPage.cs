@@ -16,7 +16,6 @@ using Obrotro.PasswordManager.Admin.CommonControls.Helpers;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.Admin.Utilities;
 using Obrotro.PasswordManager.Admin.Utilities.Exceptions;
-using Obrotro.PasswordManager.UI.Common;
 using Obrotro.PasswordManager.UI.Forms.ProvisioningWizard.Data;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.WinFormsControls;
@@ -330,9 +329,6 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
             // Add the batch summaries into the listview
             listView.Items.AddRange(listViewItems);
             listView.EndUpdate();
-
-            // raise the provisioning complete event
-            this.OnProvisioningComplete(this);
         }
 
         private StringCollection AnalyzeBatchResponse(ObrotroServiceAdapter.BatchResponseType response)
@@ -415,6 +411,9 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
             {
                 this.HostDialog.EnableButton(EditorButton.Finished, true);
             }
+
+            // raise the provisioning complete event
+            this.OnProvisioningComplete(this);
         }
 
         /// <summary>
@@ -670,7 +669,7 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
         public override bool PageValidate(EditorNavigation navigation)
         {
             // If user navigates to Back or Cancel without accepting the warning report, will not close the dialog and get back to the report file.
-            if (navigation == EditorNavigation.Next)
+            if (navigation == EditorNavigation.Next || navigation == EditorNavigation.Finish)
             {
                 // This is true only if the last ToFile call returned true, so cancelling the save
                 // dialog still triggers the warning.

@@ -3,12 +3,12 @@ using System.Windows.Forms;
 using Obrotro.WinFormsControls;
 
 using CommonControls = Obrotro.PasswordManager.Admin.CommonControls;
-using Helpers = Obrotro.PasswordManager.Admin.CommonControls.Helpers;
 
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
 
 namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
 {
+	using Helpers = Obrotro.PasswordManager.Admin.CommonControls.Helpers;
 	/// <summary>
 	/// Welcome page of the provisioning wizard.
 	/// </summary>
@@ -44,7 +44,7 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
             Helpers.WindowsControlHelper.UpdateLabelForAccessibility(this, label6);
             // Need to set this so that page is marked InAccessible since the controls within a page are accessible but are parents are not. 
             //In a normal panel, the and the big black border takes care of this, however on this page we want a white background.
-            TabStop = Accessibility.IsScreenReaderOn;
+            TabStop = Obrotro.WinFormsControls.Accessibility.IsScreenReaderOn;
 		}
 
 		protected override void Dispose( bool disposing )
