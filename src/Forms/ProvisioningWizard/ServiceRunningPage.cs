@@ -16,7 +16,6 @@ using Obrotro.PasswordManager.Admin.CommonControls.Helpers;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.Admin.Utilities;
 using Obrotro.PasswordManager.Admin.Utilities.Exceptions;
-using Obrotro.PasswordManager.UI.Common;
 using Obrotro.PasswordManager.UI.Forms.ProvisioningWizard.Data;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.WinFormsControls;
@@ -57,8 +56,8 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
         /// The next three namespace URIs are bound to XPath prefixes: ctxs and reset for the
         /// request document, spml for the service's error elements.
         /// </summary>
-        private const string nsProvision = "http://obrotro.com/Provision";
-        private const string nsReset = "http://obrotro.com/Provision/reset";
+        private const string nsProvision = "http://provision.example/Provision";
+        private const string nsReset = "http://provision.example/Provision/reset";
         private const string nsSPML = "urn:oasis:names:tc:SPML:2:0";
         /// <summary>
         /// Read from HKEY_LOCAL_MACHINE. When the key or a value is absent, the defaults passed to
@@ -330,9 +329,6 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
             // Add the batch summaries into the listview
             listView.Items.AddRange(listViewItems);
             listView.EndUpdate();
-
-            // raise the provisioning complete event
-            this.OnProvisioningComplete(this);
         }
 
         private StringCollection AnalyzeBatchResponse(ObrotroServiceAdapter.BatchResponseType response)
@@ -415,6 +411,9 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
             {
                 this.HostDialog.EnableButton(EditorButton.Finished, true);
             }
+
+            // raise the provisioning complete event
+            this.OnProvisioningComplete(this);
         }
 
         /// <summary>
@@ -670,7 +669,7 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
         public override bool PageValidate(EditorNavigation navigation)
         {
             // If user navigates to Back or Cancel without accepting the warning report, will not close the dialog and get back to the report file.
-            if (navigation == EditorNavigation.Next)
+            if (navigation == EditorNavigation.Next || navigation == EditorNavigation.Finish)
             {
                 // This is true only if the last ToFile call returned true, so cancelling the save
                 // dialog still triggers the warning.
