@@ -217,7 +217,7 @@ namespace Obrotro.WinFormsControls.CmiStyleForms
             m_collapseButton.Location = new Point(Math.Max(0, Width - m_collapseButton.Width - 2), 2);
             int linkRight = m_collapseButton.Visible ? m_collapseButton.Left - 6 : Width - 6;
             m_link.Location = new Point(Math.Max(0, linkRight - m_link.PreferredWidth), 5);
-            m_title.Width = Math.Max(0, m_link.Left - 8);
+            m_title.Width = Math.Max(0, (m_link.Visible ? m_link.Left : linkRight) - 8);
         }
         #endregion
     }
