@@ -2,6 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Obrotro.WinFormsControls.Forms;
+using Xunit;
+
+// The drivers find every open window of the process, and the tests share the console's settings:
+// no two tests run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
