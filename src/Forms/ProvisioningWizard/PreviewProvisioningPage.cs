@@ -12,7 +12,6 @@ using Obrotro.PasswordManager.UI.Forms.ProvisioningWizard;
 using Obrotro.PasswordManager.Admin.BusinessLayer;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
 using Obrotro.PasswordManager.UI.Forms.ProvisioningWizard.Data;
-using Obrotro.PasswordManager.Admin.Utilities.DiagnosticsAdapter;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.PasswordManager.Admin.Entities;

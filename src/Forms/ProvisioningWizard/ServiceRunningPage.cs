@@ -10,7 +10,6 @@ using ObrotroServiceAdapter = Obrotro.PasswordManager.Service.Proxy.Provisioning
 
 using Obrotro.CDF.Exceptions;
 using Obrotro.Diagnostics.ExceptionHandler;
-using Obrotro.PasswordManager.Admin.AdminUtilities.Lib;
 using Obrotro.PasswordManager.Admin.CommonControls;
 using Obrotro.PasswordManager.Admin.CommonControls.Helpers;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;

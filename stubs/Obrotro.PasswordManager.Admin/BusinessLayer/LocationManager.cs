@@ -127,5 +127,22 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
             }
             return new UserLocation(location);
         }
+
+        /// <summary>
+        /// The user that the name gives: its account name (DOMAIN\name, the FqdnName of a user),
+        /// its path or its unique id; SPLocationNotFoundException when no user has it.
+        /// </summary>
+        public IUserLocation ReadUserByFqdn(IStorageReference store, string fqdn)
+        {
+            foreach (Location location in CentralStore.ReadDirectory(store))
+            {
+                if (location.Type == LocationType.User && (CentralStore.SameName(location.AccountName, fqdn)
+                    || CentralStore.SameName(location.PathName, fqdn) || CentralStore.SameName(location.UniqueId, fqdn)))
+                {
+                    return new UserLocation(location);
+                }
+            }
+            throw new SPLocationNotFoundException(fqdn);
+        }
     }
 }

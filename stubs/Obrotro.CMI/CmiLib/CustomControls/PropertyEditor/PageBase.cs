@@ -174,5 +174,19 @@ namespace Obrotro.CMI.CmiLib.CustomControls.PropertyEditor
             return (value == null) ? string.Empty : value;
         }
         #endregion
+
+        #region Disposing
+        private bool m_disposeOnClose = true;
+
+        /// <summary>
+        /// Whether the page goes with its host when the host closes (the designers set it true).
+        /// A page is a child control of its host, dialog or form, so the host's Dispose disposes it.
+        /// </summary>
+        public bool DisposeOnClose
+        {
+            get { return m_disposeOnClose; }
+            set { m_disposeOnClose = value; }
+        }
+        #endregion
     }
 }
