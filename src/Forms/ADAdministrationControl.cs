@@ -9,7 +9,6 @@ using Obrotro.CMI.CmiInterface;
 
 using Obrotro.PasswordManager.Admin.AdminUtilities;
 using Obrotro.PasswordManager.Admin.BusinessLayer;
-using Obrotro.PasswordManager.Admin.BusinessLayer.ServiceClient;
 using Obrotro.PasswordManager.Admin.CommonControls;
 using Obrotro.PasswordManager.Admin.CommonControls.Helpers;
 using Obrotro.PasswordManager.Admin.CommonUI;
@@ -20,7 +19,6 @@ using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.SyncPoint;
 using Obrotro.PasswordManager.SyncPointClient.Exceptions;
 using Obrotro.PasswordManager.UI.DataObject;
-using Obrotro.PasswordManager.UI.Forms.DeploymentWizard;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.Properties;
 using Obrotro.WinFormsControls.Forms;

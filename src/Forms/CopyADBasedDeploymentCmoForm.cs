@@ -9,7 +9,6 @@ using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.Admin.Utilities.Validations;
 using Obrotro.PasswordManager.Admin.Utilities.Exceptions;
 using PMDisplay = Obrotro.PasswordManager.Admin.CommonUI.Helpers.Display;
-using LogSvr =Obrotro.PasswordManager.Admin.Utilities.PMLogger;
 
 using Obrotro.CMI.CmiInterface;
 using Obrotro.PasswordManager.Admin.CommonUI.ObjectModel;

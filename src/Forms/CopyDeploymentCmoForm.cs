@@ -8,7 +8,6 @@ using Obrotro.PasswordManager.UI.DataObject;
 
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
 using PMDisplay = Obrotro.PasswordManager.Admin.CommonUI.Helpers.Display;
-using LogSvr =Obrotro.PasswordManager.Admin.Utilities.PMLogger;
 
 namespace Obrotro.PasswordManager.UI.Forms
 {

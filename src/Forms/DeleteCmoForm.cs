@@ -5,16 +5,13 @@ using System.Windows.Forms;
 
 using Obrotro.PasswordManager.UI;
 using Obrotro.PasswordManager.UI.Localisation;
-using Obrotro.PasswordManager.UI.Properties;
 using Obrotro.PasswordManager.UI.Helpers;
-using Obrotro.PasswordManager.Logging;
 
 using Obrotro.PasswordManager.Admin.CommonUI;
 using Obrotro.PasswordManager.Admin.CommonControls;
 using Obrotro.PasswordManager.Admin.CommonControls.Helpers;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
-using Obrotro.PasswordManager.Admin.CommonUI.Data.ValueData;
-using Obrotro.PasswordManager.Admin.CommonUI.Data.ValueData.TreeNodes;
+using TaskStatus = Obrotro.PasswordManager.Admin.CommonUI.Data.ValueData.TaskStatus;
 
 namespace Obrotro.PasswordManager.UI.Forms
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
 
 using Obrotro.PasswordManager.UI.DataObject;
-using Obrotro.PasswordManager.UI.Forms.DeploymentWizard;
 
 using Obrotro.CMI.CmiInterface;
 using Obrotro.PasswordManager.Admin.CommonUI.ObjectModel;

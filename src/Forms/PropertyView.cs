@@ -9,7 +9,7 @@ namespace Obrotro.PasswordManager.UI.Forms
     /// grid to their data object, and the policy wizard's confirmation page shows the new policy
     /// in it.
     /// </summary>
-    internal class PropertyView : UserControl
+    internal class PropertyView : CustomUserControlBase
     {
         #region Fields
         private System.ComponentModel.Container components = null;

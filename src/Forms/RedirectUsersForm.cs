@@ -313,7 +313,7 @@ namespace Obrotro.PasswordManager.UI.Forms
                     Cursor = Cursors.WaitCursor;
 
                     // Set the deployment from the datasource
-                    Deployment currentDeployment = m_ValueData.Deployment;
+                    Deployment currentDeployment = (Deployment)m_ValueData.Deployment;
 
                     SyncPointReference newSyncPoint = null;
                     ISyncPointReference currentSyncPoint = ValueData.StoreInfo.SyncPointReference;

@@ -213,5 +213,17 @@ namespace Obrotro.PasswordManager.Admin.CommonUI
             }
         }
         #endregion
+
+        #region Applications
+        /// <summary>
+        /// What a form of an application definition does for the user: a logon form logs on, a
+        /// change form changes the password.
+        /// </summary>
+        public WindowAction ConvertFormTypeIntoWindowAction(Obrotro.PasswordManager.Admin.Entities.IPage page)
+        {
+            return (page.FormType == Obrotro.PasswordManager.Admin.Entities.FormTypeValues.ChangeForm) ?
+                WindowAction.PasswordChange : WindowAction.Logon;
+        }
+        #endregion
     }
 }
