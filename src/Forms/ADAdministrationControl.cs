@@ -22,6 +22,8 @@ using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.Properties;
 using Obrotro.WinFormsControls.Forms;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.Forms
 {

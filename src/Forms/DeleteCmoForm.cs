@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using Obrotro.PasswordManager.UI;
 using Obrotro.PasswordManager.UI.Localisation;
+using Obrotro.PasswordManager.UI.Properties;
 using Obrotro.PasswordManager.UI.Helpers;
 
 using Obrotro.PasswordManager.Admin.CommonUI;

@@ -391,11 +391,12 @@ namespace Obrotro.PasswordManager.UI.Forms
                     }
 
                     // This is null exactly when a check failed and e.Cancel was set. The redirect
-                    // runs synchronously on the UI thread before the dialog closes.
+                    // runs synchronously on the UI thread before the dialog closes; a redirect
+                    // that did not succeed (its error already shown) keeps the dialog open.
                     if (newSyncPoint != null)
                     {
                         UpdateProgress progress = ShowCurrentProgress;
-                        m_ValueData.RedirectUsers(newSyncPoint, progress);
+                        e.Cancel = (m_ValueData.RedirectUsers(newSyncPoint, progress) != ValueData.TaskStatus.Successful);
                     }
                 }
                 finally
