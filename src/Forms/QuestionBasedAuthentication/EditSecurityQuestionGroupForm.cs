@@ -12,6 +12,7 @@ using Obrotro.PasswordManager.Admin.Entities.Exceptions;
 using Obrotro.PasswordManager.Admin.Utilities.Validations;
 using Obrotro.WinFormsControls.Forms;
 using Obrotro.PasswordManager.UI.Helpers;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 
 #endregion Using Directives
 
@@ -333,7 +334,7 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
                 }
 
                 //
-                // If the target is null, create a new QBA Question Group and add it to the collection
+                // If the target is null, create a new QBA Question Group (the page adds it to the collection)
                 //
                 if (null == QuestionGroup)
                 {

@@ -8,6 +8,7 @@ using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.UI.Helpers;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 using Obrotro.PasswordManager.UI.Localisation;
 
 using CTX_CMI = Obrotro.CMI;

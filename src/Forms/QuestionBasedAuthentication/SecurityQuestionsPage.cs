@@ -9,6 +9,7 @@ using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 
 using CTX_CMI = Obrotro.CMI;
 

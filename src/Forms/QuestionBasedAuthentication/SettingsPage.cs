@@ -9,6 +9,7 @@ using Obrotro.PasswordManager.Admin.CommonUI.Data;
 using Obrotro.PasswordManager.Admin.AdminUtilities;
 using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.UI.Helpers;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 
 
 namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication

@@ -10,6 +10,7 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
     {
         IQBA2Configuration Read(IStorageReference store);
         void Update(IStorageReference store, IQBA2Configuration configuration);
+        void Update(IStorageReference store, IQBA2Configuration configuration, UpdateProgress progress);
     }
 
     /// <summary>
@@ -87,6 +88,17 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
         private static int IndexOf(List<string> enrolled, IUserLocation user)
         {
             return enrolled.FindIndex(delegate(string name) { return CentralStore.SameName(name, user.FqdnName); });
+        }
+
+        /// <summary>
+        /// Saves the configuration (the progress callback is told of the one step) and marks it
+        /// unchanged.
+        /// </summary>
+        public void Update(IStorageReference store, IQBA2Configuration configuration, UpdateProgress progress)
+        {
+            ProgressNotification.Notify(progress, ProgressType.Updating, "QBA2Configuration", 1, 1);
+            Update(store, configuration);
+            configuration.IsChanged = false;
         }
     }
 }

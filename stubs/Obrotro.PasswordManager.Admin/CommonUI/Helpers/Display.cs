@@ -75,5 +75,37 @@ namespace Obrotro.PasswordManager.Admin.CommonUI.Helpers
         {
             return CtxMessageBox.Show(text, Application.ProductName, buttons, defaultButton, icon);
         }
+
+        /// <summary>
+        /// Shows the errors of a validation in one box: the message of each id (loaded with the
+        /// error prefix), one a line.
+        /// </summary>
+        public static void ErrorList(string[] ids)
+        {
+            ErrorList(ids, null);
+        }
+
+        /// <summary>
+        /// Shows the errors of a validation in one box: the summary message (its id loaded with
+        /// the error prefix and formatted with the args; none when summaryId is null), then the
+        /// message of each id, one a line.
+        /// </summary>
+        public static void ErrorList(string[] ids, string summaryId, params string[] args)
+        {
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            if (summaryId != null)
+            {
+                text.Append(Globals.LocalizedStrings.Load("PasswordManager_ErrorMessage_", summaryId, args));
+            }
+            foreach (string id in ids)
+            {
+                if (text.Length > 0)
+                {
+                    text.Append(Environment.NewLine);
+                }
+                text.Append(Globals.LocalizedStrings.Load("PasswordManager_ErrorMessage_", id));
+            }
+            ShowMessageBox(text.ToString(), CtxButton.OK, CtxButton.OK, MessageBoxIcon.Error);
+        }
     }
 }
