@@ -68,11 +68,11 @@ namespace Obrotro.PasswordManager.UI
         protected override void InitialiseExtension(object cmiObject)
         {
             // check the version of the CLR
-            // * admin console is written against CLR 2.0; running on other ver. is forbidden
-            Version expectedCLRVersion = new Version(2, 0);
+            // * admin console is written against CLR 4.0; running on other ver. is forbidden
+            Version expectedCLRVersion = new Version(4, 0);
             Version actualCLRVersion = Environment.Version;
             // Only major and minor are compared, so build and revision are ignored. Runtime
-            // 2.0.50727 passes and 4.0.30319 fails.
+            // 4.0.30319 passes and 2.0.50727 fails.
             if ((actualCLRVersion.Major != expectedCLRVersion.Major)
                 || (actualCLRVersion.Minor != expectedCLRVersion.Minor))
             {

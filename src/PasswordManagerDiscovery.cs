@@ -212,6 +212,11 @@ namespace Obrotro.PasswordManager.UI
                     DiscoverDeploymentByGuid(guid);
                     break;
 
+                // The root (Import Data, Manage Templates): everything below it.
+                case "CMIEXT":
+                    DiscoverPasswordManagerData();
+                    break;
+
             } // switch
 
         } // DiscoverLocalPasswordManagerData       

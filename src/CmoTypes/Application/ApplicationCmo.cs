@@ -2,7 +2,6 @@ using System;
 using Obrotro.CMI;
 using Obrotro.CMI.CmiInterface;
 using System.Drawing;
-using Obrotro.PasswordManager.UI.ExtensionHelper;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.Admin.CommonControls;
 using Obrotro.PasswordManager.Admin.Entities;

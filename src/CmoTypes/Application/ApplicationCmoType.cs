@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using Obrotro.CMI;
 using Obrotro.CMI.CmiInterface;
-using Obrotro.PasswordManager.UI.ExtensionHelper;
 using Obrotro.PasswordManager.UI.Localisation;
 
 

@@ -6,12 +6,13 @@ using System.Windows.Forms;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.Admin.Entities;
-using Obrotro.PasswordManager.UI.ExtensionHelper;
 using Obrotro.PasswordManager.UI.Forms;
 using Obrotro.PasswordManager.Admin.Entities.Exceptions;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.UI.Localisation;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.Application
 {
@@ -189,7 +190,7 @@ namespace Obrotro.PasswordManager.UI.CmoTypes.Application
                 // it is.
                 if (copyFormTemp.RefreshTree)
                 {
-                    String parentPath = Utility.GetParentPath(path);
+                    StringCollection parentPath = Utility.GetParentPath(path);
                     framework.DiscoverCmoTree(parentPath);
                 }
             }
@@ -198,7 +199,7 @@ namespace Obrotro.PasswordManager.UI.CmoTypes.Application
                 // Must stay above the general catch. After the error is shown by its id, the
                 // parent node is rediscovered just as after a successful copy.
                 Display.Error(nefe.ExceptionId);
-                String parentPath = Utility.GetParentPath(path);
+                StringCollection parentPath = Utility.GetParentPath(path);
                 framework.DiscoverCmoTree(parentPath);
             }
             catch (System.Exception ex)

@@ -19,6 +19,8 @@ using Obrotro.CMI.CmiLib;
 using Obrotro.CMI.CmiLib.Types;
 
 using Obrotro.PasswordManager.UI.Helpers;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.Application
 {

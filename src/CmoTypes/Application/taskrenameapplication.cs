@@ -12,6 +12,8 @@ using Obrotro.PasswordManager.UI.Forms;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.CMI.CmiInterface;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.Application
 {

@@ -24,7 +24,6 @@ using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.UI.Forms;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.Localisation;
-using Obrotro.PasswordManager.UI.CmoTypes.PasswordManager;
 using Obrotro.PasswordManager.UI.CmoTypes.PasswordManagerRoot;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.ApplicationFolder

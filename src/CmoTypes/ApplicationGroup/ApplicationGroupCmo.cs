@@ -25,6 +25,8 @@ using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.UI.Forms;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.Localisation;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.ApplicationGroup
 {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.UI.DataObject;
-using Obrotro.PasswordManager.UI.ExtensionHelper;
 using Obrotro.PasswordManager.UI.Forms;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.ApplicationGroup

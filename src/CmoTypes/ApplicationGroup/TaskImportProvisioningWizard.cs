@@ -5,7 +5,6 @@ using Obrotro.CMI.CmiInterface;
 using System.Windows.Forms;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.Admin.Entities;
-using Obrotro.PasswordManager.UI.ExtensionHelper;
 using Obrotro.PasswordManager.UI.Forms.ProvisioningWizard;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.ApplicationGroup

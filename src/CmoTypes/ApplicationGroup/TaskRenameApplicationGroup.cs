@@ -7,10 +7,11 @@ using Obrotro.PasswordManager.Admin.Entities.Exceptions;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.UI.DataObject;
-using Obrotro.PasswordManager.UI.ExtensionHelper;
 using Obrotro.PasswordManager.UI.Forms;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.Localisation;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.ApplicationGroup
 {
@@ -195,7 +196,7 @@ namespace Obrotro.PasswordManager.UI.CmoTypes.ApplicationGroup
                 {
                     // The parent node is rediscovered first, and then the CMO at path is renamed
                     // in the tree. Keep this order.
-                    String parentPath = Utility.GetParentPath(path);
+                    StringCollection parentPath = Utility.GetParentPath(path);
                     framework.DiscoverCmoTree(parentPath);
 					cmo.RenameCmo(path, framework, renameFormTemp.NewName);
                 }
@@ -206,7 +207,7 @@ namespace Obrotro.PasswordManager.UI.CmoTypes.ApplicationGroup
                 // follows a catch of its base type. After the error is shown by its id, the parent
                 // node is rediscovered.
                 Display.Error(ae.ExceptionId);
-                String parentPath = Utility.GetParentPath(path);
+                StringCollection parentPath = Utility.GetParentPath(path);
                 framework.DiscoverCmoTree(parentPath);
             }
             catch(System.Exception ex)

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.UI.DataObject;
-using Obrotro.PasswordManager.UI.ExtensionHelper;
 using Obrotro.PasswordManager.UI.Forms;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.Admin.Entities.Exceptions;
@@ -13,6 +12,8 @@ using System.Collections.Specialized;
 using Obrotro.PasswordManager.UI.CmoTypes.Policy;
 using Obrotro.PasswordManager.UI.CmoTypes.Application;
 using Obrotro.PasswordManager.UI.Localisation;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.ApplicationGroup
 {

@@ -9,6 +9,8 @@ using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.Admin.Entities.Exceptions;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.Deployment
 {

@@ -12,6 +12,8 @@ namespace Obrotro.PasswordManager.UI.CmoTypes.Deployment
 	using Obrotro.PasswordManager.UI.DataObject;
 	using Obrotro.PasswordManager.Admin.Entities.Exceptions;
 	using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
+	using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+	using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 	/// <summary>
 	/// This class represents a task to edit a deployment

@@ -14,6 +14,8 @@ namespace Obrotro.PasswordManager.UI.CmoTypes.Deployment
 	using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 	using Obrotro.PasswordManager.Admin.CommonUI.Data;
 	using Obrotro.PasswordManager.Admin.Entities;
+	using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+	using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 	/// <summary>
 	/// This class represents a task to move a deployment

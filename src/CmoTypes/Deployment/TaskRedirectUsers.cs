@@ -10,6 +10,7 @@ using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.UI.Localisation;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.Deployment
 {

@@ -14,7 +14,8 @@ using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.Admin.BusinessLayerClient;
 using Obrotro.PasswordManager.UI.Localisation;
-using Obrotro.PasswordManager.Admin.Utilities.Security;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.Deployment
 {

@@ -11,8 +11,9 @@ using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.CMI.CmiInterface;
 using Obrotro.PasswordManager.Admin.Utilities.Validations;
-using Obrotro.PasswordManager.Admin.Utilities.ConfigSectionReader;
 using Obrotro.WinFormsControls.Forms;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.DeploymentFolder
 {

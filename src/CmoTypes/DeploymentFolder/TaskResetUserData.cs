@@ -9,6 +9,8 @@ using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.SyncPointClient.Exceptions;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.Forms;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.DeploymentFolder {
 

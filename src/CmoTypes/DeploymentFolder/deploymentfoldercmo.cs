@@ -5,7 +5,6 @@ using Obrotro.PasswordManager.Admin.BusinessLayer;
 using Obrotro.PasswordManager.Admin.Entities.Exceptions;
 using Obrotro.PasswordManager.Admin.CommonControls;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
-using Obrotro.PasswordManager.Admin.Utilities.ConfigSectionReader;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.CMI.CmiInterface;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Obrotro.PasswordManager.Admin.CommonControls;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
-using Obrotro.PasswordManager.Admin.Utilities.ConfigSectionReader;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.CMI.CmiInterface;

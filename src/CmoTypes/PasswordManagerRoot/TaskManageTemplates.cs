@@ -5,7 +5,6 @@ using System.Drawing;
 using Obrotro.PasswordManager.Admin.Utilities.Diagnostics;
 using Obrotro.PasswordManager.Admin.CommonControls;
 using Obrotro.PasswordManager.Admin.Utilities.Exceptions;
-using Obrotro.PasswordManager.Admin.Utilities.Security;
 using Obrotro.CMI.CmiInterface;
 using Obrotro.PasswordManager.Admin.CommonUI;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Obrotro.PasswordManager.Admin.Entities.Exceptions;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.UI.DataObject;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.CmoTypes.Policy
 {

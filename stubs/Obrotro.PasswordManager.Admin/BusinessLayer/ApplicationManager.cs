@@ -69,5 +69,73 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
             CentralStore.Write(store, Kind, applications);
             return ReadApplicationByGuid(store, application.Guid, false);
         }
+
+        /// <summary>
+        /// Stores the application's new values; the name must stay unique.
+        /// </summary>
+        public IApplication UpdateApplication(IStorageReference store, IApplication application)
+        {
+            Utilities.Validations.BusinessValidator.ValidateName("Application.Name", application.Name);
+            ApplicationList applications = CentralStore.Read<ApplicationList>(store, Kind);
+            int index = IndexOf(applications, application.Guid);
+            if (index < 0)
+            {
+                throw new EntityNotFoundException(Kind, application.Name);
+            }
+            CheckNameFree(applications, application.Name, application.Guid);
+            applications[index] = (Application)application;
+            CentralStore.Write(store, Kind, applications);
+            return ReadApplicationByGuid(store, application.Guid, false);
+        }
+
+        /// <summary>
+        /// Gives the application a new name, unique among the applications.
+        /// </summary>
+        public IApplication RenameApplication(IStorageReference store, IApplication application, string newName)
+        {
+            Utilities.Validations.BusinessValidator.ValidateName("Application.Name", newName);
+            ApplicationList applications = CentralStore.Read<ApplicationList>(store, Kind);
+            int index = IndexOf(applications, application.Guid);
+            if (index < 0)
+            {
+                throw new EntityNotFoundException(Kind, application.Name);
+            }
+            CheckNameFree(applications, newName, application.Guid);
+            applications[index].Name = newName;
+            CentralStore.Write(store, Kind, applications);
+            return ReadApplicationByGuid(store, application.Guid, false);
+        }
+
+        /// <summary>
+        /// Removes the application from the store.
+        /// </summary>
+        public void DeleteApplication(IStorageReference store, IApplication application, UpdateProgress progress)
+        {
+            ApplicationList applications = CentralStore.Read<ApplicationList>(store, Kind);
+            int index = IndexOf(applications, application.Guid);
+            if (index < 0)
+            {
+                throw new EntityNotFoundException(Kind, application.Name);
+            }
+            ProgressNotification.Notify(progress, ProgressType.Deleting, application.Name, 1, 1);
+            applications.RemoveAt(index);
+            CentralStore.Write(store, Kind, applications);
+        }
+
+        private static int IndexOf(ApplicationList applications, string guid)
+        {
+            return applications.FindIndex(delegate(Application a) { return CentralStore.SameGuid(a.Guid, guid); });
+        }
+
+        private static void CheckNameFree(ApplicationList applications, string name, string guid)
+        {
+            foreach (Application other in applications)
+            {
+                if (CentralStore.SameName(other.Name, name) && !CentralStore.SameGuid(other.Guid, guid))
+                {
+                    throw new EntityAlreadyExistsException(Kind, name);
+                }
+            }
+        }
     }
 }

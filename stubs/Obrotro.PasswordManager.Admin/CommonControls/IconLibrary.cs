@@ -143,5 +143,21 @@ namespace Obrotro.PasswordManager.Admin.CommonControls
             stream.Position = 0;
             return new Icon(stream);
         }
+
+        /// <summary>
+        /// The full-colour small image of an icon.
+        /// </summary>
+        public static Image GetSmallImage(IconId id)
+        {
+            return GetSmallImage(id, false);
+        }
+
+        /// <summary>
+        /// The full-colour large image of an icon.
+        /// </summary>
+        public static Image GetLargeImage(IconId id)
+        {
+            return GetLargeImage(id, false);
+        }
     }
 }

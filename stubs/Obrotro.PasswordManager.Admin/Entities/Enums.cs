@@ -109,6 +109,16 @@ namespace Obrotro.PasswordManager.Admin.Entities
         AccountChangePassword,
         PasswordReplaceOnly,
         AccountRecoveryQuestion,
-        BreachCallBack
+        BreachCallBack,
+
+        // The tree (ApplicationCmo) names the kinds of application by platform. A
+        // password-replace-only application is the one for which the application-group dialog
+        // asks to turn on the deployment's host mainframe (emulator) support, so it is the
+        // mainframe kind: one value. The other platform names have no counterpart among the names
+        // above, so they are their own values.
+        AP_UNKNOWN,
+        AP_WINDOWS,
+        AP_WEB,
+        AP_MAINFRAME = PasswordReplaceOnly
     }
 }

@@ -39,5 +39,32 @@ namespace Obrotro.PasswordManager.Admin.CommonUI.Data
             get { return m_helpFile; }
             set { m_helpFile = value; }
         }
+
+        /// <summary>
+        /// The common UI library's resources. Here its strings live in the string library that the
+        /// program registers (LocalizedStrings), so the manager looks them up there.
+        /// </summary>
+        public static System.Resources.ResourceManager CommonUIResourceManager
+        {
+            get { return m_commonUIResourceManager; }
+        }
+
+        private static System.Resources.ResourceManager m_commonUIResourceManager = new CommonUIResources();
+
+        /// <summary>
+        /// Resource manager over the registered string library: a name is a full string id.
+        /// </summary>
+        private class CommonUIResources : System.Resources.ResourceManager
+        {
+            public override string GetString(string name)
+            {
+                return GetString(name, null);
+            }
+
+            public override string GetString(string name, System.Globalization.CultureInfo culture)
+            {
+                return (m_localizedStrings == null) ? null : m_localizedStrings.LoadResString("", name);
+            }
+        }
     }
 }
