@@ -198,5 +198,12 @@ namespace Obrotro.PasswordManager.Admin.Entities
     [Serializable]
     public class ApplicationList : List<Application>, IApplicationList
     {
+        /// <summary>
+        /// Adds an application read through its interface.
+        /// </summary>
+        public void Add(IApplication application)
+        {
+            base.Add((Application)application);
+        }
     }
 }
