@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Obrotro.PasswordManager.UI.Helpers;
-using Obrotro.PasswordManager.UI.WizardPages;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.Admin.CommonUI;
@@ -13,6 +12,7 @@ using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 
 using Obrotro.CMI.CmiInterface;
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 
 namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
 {

@@ -12,6 +12,7 @@ using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.Properties;
 using Obrotro.PasswordManager.Admin.Utilities.Exceptions;
 using Obrotro.PasswordManager.Admin.Utilities.Validations;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 
 namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
 {

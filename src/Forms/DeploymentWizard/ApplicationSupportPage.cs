@@ -15,6 +15,7 @@ using Obrotro.PasswordManager.Admin.Utilities.Validations;
 using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.PasswordManager.UI.Helpers;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 
 
 namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Obrotro.CMI.CmiInterface;
-using Obrotro.PasswordManager.Admin.CommonUI.Data.ValueData;
+using TaskStatus = Obrotro.PasswordManager.Admin.CommonUI.Data.ValueData.TaskStatus;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.Admin.CommonUI;
 using Obrotro.PasswordManager.UI.DataObject;

@@ -8,7 +8,6 @@ using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.UI.DataObject;
-using Obrotro.PasswordManager.UI.Forms.Administrative;
 using Obrotro.WinFormsControls.Forms;
 
 namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
@@ -182,13 +181,13 @@ namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
                     // Named user mode is not available in Platinum
                     if (deployment.LicenseModel == Obrotro.PasswordManager.Admin.Entities.LicenseModel.LeasedUser)
                     {
-                        // On confirmation the leased-user model becomes CCU and the lease period
+                        // On confirmation the leased-user model becomes CCU and the CCU lease period
                         // is reset from a new Deployment's defaults. Declining keeps the page.
                         if (Display.Question("NoNUInPlatinumEdition", CtxButton.Cancel)
                             == CtxButton.OK)
                         {
                             deployment.LicenseModel = Obrotro.PasswordManager.Admin.Entities.LicenseModel.CCU;
-                            deployment.LeasedUserLeasePeriod = new LeaseTimePeriod
+                            deployment.CCULeasePeriod = new LeaseTimePeriod
                                 (new Obrotro.PasswordManager.Admin.Entities.Deployment().CCULeasePeriod);
                         }
                         else

@@ -394,10 +394,10 @@ namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
             {
                 Cursor.Current = Cursors.WaitCursor;
 
-                // Validation runs in only two cases: inside the wizard when navigating Back, and
-                // outside the wizard on Apply. Every other navigation returns true without reading
-                // or saving the page.
-                if (!((deployment.IsFromWizard && navigation == EditorNavigation.Back) ||
+                // Validation runs in only two cases: inside the wizard when navigating Next, and
+                // outside the wizard on every navigation but Apply. Every other navigation returns
+                // true without reading or saving the page.
+                if (!((deployment.IsFromWizard && navigation == EditorNavigation.Next) ||
                     (!deployment.IsFromWizard && navigation != EditorNavigation.Apply)))
                 {
                     // No need to validate the form

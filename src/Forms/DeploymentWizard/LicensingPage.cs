@@ -7,7 +7,6 @@ using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.WinFormsControls.Forms;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
-using CustomMessageBoxDialog;
 using Obrotro.PasswordManager.Admin.CommonControls;
 
 namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
@@ -146,7 +145,7 @@ namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
         /// </summary>
         public void UpdateLicenseSettings()
         {
-            licensingControl1.DoInitialize(m_deployment, this, (WizardDialog)HostDialog, quickHelp);
+            licensingControl1.DoInitialize(m_deployment, this, HostDialog as WizardDialog, quickHelp);
             m_LC_init = true;
 
         }

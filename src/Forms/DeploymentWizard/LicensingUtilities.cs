@@ -1,5 +1,6 @@
 using System;
 using Obrotro.PasswordManager.Admin.Entities;
+using Obrotro.PasswordManager.Admin.CommonUI;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.WinFormsControls.Forms;
 

@@ -16,6 +16,8 @@ using Obrotro.PasswordManager.SyncPoint;
 using Obrotro.PasswordManager.Admin.CommonControls;
 using Obrotro.PasswordManager.Admin.Utilities.Validations;
 using Obrotro.PasswordManager.Admin.Utilities.Exceptions;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
 {
@@ -97,7 +99,7 @@ namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
 		private void InitializeComponent()
 		{
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(NameSubscriberPage));
-            this.adAdministrationControl1 = new Obrotro.PasswordManager.UI.Forms.DeploymentWizard.ADAdministrationControl();
+            this.adAdministrationControl1 = new Obrotro.PasswordManager.UI.Forms.ADAdministrationControl();
             this.textBoxName = new System.Windows.Forms.TextBox();
             this.labelDescription = new System.Windows.Forms.Label();
             this.textBoxDescription = new System.Windows.Forms.TextBox();

@@ -35,7 +35,7 @@ namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
 			deployment.IsFromWizard = true;
 
 			// The enterprise license should be chosen by default.
-			deployment.LicenseModel = Obrotro.PasswordManager.Admin.Entities.LicenseModel.Enterprise;
+			deployment.LicenseEdition = Obrotro.PasswordManager.Admin.Entities.LicenseEdition.Enterprise;
 			LicenseEditionPage licenseEdition = new LicenseEditionPage(
 				this.deployment );
 

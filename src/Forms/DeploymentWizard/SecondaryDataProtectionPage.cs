@@ -6,10 +6,9 @@ using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
 using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.UI.Helpers;
-using Obrotro.PasswordManager.Admin.Entities.StaticUtilities;
 using Obrotro.PasswordManager.Admin.Utilities.Validations;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
-using Obrotro.PasswordManager.Admin.CommonUI.Utilities;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 
 namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
 {

@@ -3,9 +3,6 @@ using Obrotro.CMI.CmiInterface;
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
 using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
-using Obrotro.PasswordManager.Admin.Entities.StaticUtilities;
-using Obrotro.PasswordManager.UI.Configurations.Storage;
-using Obrotro.PasswordManager.UI.Configurations;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
 using Obrotro.PasswordManager.Admin.CommonControls.Helpers;
 

@@ -14,6 +14,7 @@ using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.CMI.CmiLib.CustomControls.FileBrowser;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 
 namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
 {

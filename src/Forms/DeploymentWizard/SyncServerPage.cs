@@ -5,7 +5,6 @@ namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
     using System.Windows.Forms;
     using System.ComponentModel;
     using Obrotro.CMI;
-    using Obrotro.CMI.CmiLib.CustomControls.Utilities;
     using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
     using Obrotro.CMI.CmiInterface;
     using System.Collections.Generic;

@@ -32,7 +32,7 @@ namespace Obrotro.PasswordManager.Admin.Entities
     /// Licence model. The named-user model is stored as NamedUser (licensing page) and tested as
     /// LeasedUser (edition page, lease period of a named user); the concurrent model is stored as
     /// Deprecated_Instance (licensing page), tested as CCU (edition page) and Concurrent_User
-    /// (licence check): each group is one value. Enterprise, Total and Mixed are their own.
+    /// (licence check): each group is one value. Total and Mixed are their own.
     /// </summary>
     public enum LicenseModel
     {
@@ -41,27 +41,37 @@ namespace Obrotro.PasswordManager.Admin.Entities
         Deprecated_Instance,
         CCU = Deprecated_Instance,
         Concurrent_User = Deprecated_Instance,
-        Enterprise,
         Total,
         Mixed
     }
 
     /// <summary>
-    /// Licence edition. Advance and Advanced name one edition; None and Unlicensed both mean that
-    /// no edition was chosen.
+    /// Licence edition: the three editions that the edition page offers, and Unlicensed (none
+    /// chosen yet, the wizard's first combo entry). Each edition is spelled in three ways, read
+    /// from what the callers allow for it:
+    /// - Advanced (named users only): the edition page's Advanced ("no CCU in Advanced"), the
+    ///   licensing page's None (only the named-user model can be picked, a concurrent choice is
+    ///   turned back into named-user) and Advance (LicensingPage's starting value); product ADV.
+    /// - Enterprise (both models): the edition page's EnterpriseWithCCU, the licensing page's
+    ///   Enterprise (both radio buttons) and the licence check's Enterprise_not_applicable
+    ///   (product ENT, falling back to ADV).
+    /// - Platinum (concurrent users only): the edition page's AdvancedWithCCU ("no named user in
+    ///   Platinum"), the licensing page's CardEditionStandard (only the concurrent model) and the
+    ///   licence check's Platinum (product PLT).
+    /// A new deployment is Advanced, the edition whose only model is the default NamedUser.
     /// </summary>
     public enum LicenseEdition
     {
-        None,
-        Unlicensed = None,
         Advanced,
+        None = Advanced,
         Advance = Advanced,
-        AdvancedWithCCU,
-        Enterprise,
         EnterpriseWithCCU,
-        Platinum,
-        CardEditionStandard,
-        Enterprise_not_applicable
+        Enterprise = EnterpriseWithCCU,
+        Enterprise_not_applicable = EnterpriseWithCCU,
+        AdvancedWithCCU,
+        CardEditionStandard = AdvancedWithCCU,
+        Platinum = AdvancedWithCCU,
+        Unlicensed
     }
 
     /// <summary>
