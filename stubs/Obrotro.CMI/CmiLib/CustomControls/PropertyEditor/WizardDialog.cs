@@ -81,7 +81,7 @@ namespace Obrotro.CMI.CmiLib.CustomControls.PropertyEditor
             m_headerPanel = new Panel();
             m_headerPanel.Name = "wizardHeaderPanel";
             m_headerPanel.Dock = DockStyle.Top;
-            m_headerPanel.Height = 64;
+            m_headerPanel.Size = new Size(540, 64);
             m_headerPanel.BackColor = SystemColors.Window;
             m_headerPanel.Controls.Add(m_headerTitle);
             m_headerPanel.Controls.Add(m_headerDescription);
@@ -111,7 +111,7 @@ namespace Obrotro.CMI.CmiLib.CustomControls.PropertyEditor
             m_buttonPanel = new Panel();
             m_buttonPanel.Name = "wizardButtonPanel";
             m_buttonPanel.Dock = DockStyle.Bottom;
-            m_buttonPanel.Height = 44;
+            m_buttonPanel.Size = new Size(540, 44);
             m_buttonPanel.Controls.Add(m_backButton);
             m_buttonPanel.Controls.Add(m_nextButton);
             m_buttonPanel.Controls.Add(m_finishButton);
