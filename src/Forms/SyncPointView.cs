@@ -164,7 +164,7 @@ namespace Obrotro.PasswordManager.UI.Forms
         /// point, shows an error and leaves the title unchanged. Unlisted types also leave the
         /// title as it was.
         /// </summary>
-        public Obrotro.PasswordManager.Admin.BusinessLayer.IStorageReference SyncType
+        public Obrotro.PasswordManager.Admin.Entities.IStorageReference SyncType
         {
             set
             {
