@@ -1,0 +1,180 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
+using Obrotro.PasswordManager.Admin.Entities;
+using Obrotro.PasswordManager.UI;
+using Obrotro.PasswordManager.UI.DataObject;
+using Obrotro.PasswordManager.UI.Forms.DeploymentWizard;
+using Obrotro.WinFormsControls.Forms;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The deployment wizard, the deployment dialog and their pages, over a temporary store.
+    /// </summary>
+    [Collection("Store")]
+    public class DeploymentTests : IDisposable
+    {
+        private readonly TemporaryStore m_store = new TemporaryStore();
+
+        public void Dispose()
+        {
+            m_store.Dispose();
+        }
+
+        #region Helpers
+        /// <summary>
+        /// A deployment as the new-deployment wizard starts it.
+        /// </summary>
+        private static DeploymentData NewWizardDeployment()
+        {
+            DeploymentData deployment = new DeploymentData(null, null);
+            deployment.IsFromWizard = true;
+            deployment.LicenseEdition = LicenseEdition.Enterprise;
+            return deployment;
+        }
+
+        /// <summary>
+        /// Shows a wizard of the pages, runs the steps on it while it is up, then cancels it.
+        /// </summary>
+        private static void RunWizard(DialogDriver driver, Action<WizardDialog> steps, params PageBase[] pages)
+        {
+            using (WizardDialog wizard = new WizardDialog())
+            {
+                foreach (PageBase page in pages)
+                {
+                    wizard.AddPage(page);
+                }
+                Exception failure = null;
+                // The steps run from the wizard's message loop, not from the driver's timer, so
+                // that the driver can answer the message boxes that they open.
+                driver.When<WizardDialog>(delegate(WizardDialog w)
+                {
+                    w.BeginInvoke((MethodInvoker)delegate
+                    {
+                        try
+                        {
+                            steps(w);
+                        }
+                        catch (Exception exception)
+                        {
+                            failure = exception;
+                        }
+                        finally
+                        {
+                            w.Cancel();
+                        }
+                    });
+                });
+                wizard.ShowDialog();
+                if (failure != null)
+                {
+                    throw new Exception(failure.Message, failure);
+                }
+            }
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+        #endregion
+
+        #region Licence rules
+        /// <summary>
+        /// The refusing licence library: a licence server that answers holds no licence, so the
+        /// check reports LicenseNotFound; a server that does not answer asks, and only Cancel
+        /// (the default) goes on.
+        /// </summary>
+        [Fact]
+        public void LicenceCheck_ServerUpHasNoLicence_ServerDownAsks()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            bool found = true, up = false;
+            int min = 0, max = 0;
+            try
+            {
+                Assert.Equal(ValidationState.LicenseNotFound, LicensingUtilities.Validate(true, true, "localhost", port.ToString(),
+                    LicenseEdition.Enterprise, LicenseModel.NamedUser, false, 60, 43200, ref found, ref up, ref min, ref max));
+                Assert.False(found);
+                Assert.True(up);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+
+            using (DialogDriver driver = new DialogDriver())
+            {
+                driver.Answers.Enqueue(CtxButton.OK);
+                Assert.Equal(ValidationState.RollBackServerValues, LicensingUtilities.Validate(true, true, "localhost", port.ToString(),
+                    LicenseEdition.Platinum, LicenseModel.CCU, false, 60, 43200, ref found, ref up, ref min, ref max));
+                Assert.Equal(ValidationState.Success, LicensingUtilities.Validate(true, true, "localhost", port.ToString(),
+                    LicenseEdition.Platinum, LicenseModel.CCU, false, 60, 43200, ref found, ref up, ref min, ref max));
+                Assert.False(up);
+                Assert.Equal(2, driver.Messages.Count);
+                Assert.Contains("cannot be found", driver.Messages[0]);
+            }
+        }
+
+        /// <summary>
+        /// The edition page: the wizard's "select" entry keeps Next off; choosing Platinum for a
+        /// named-user deployment asks, and OK turns it to concurrent users with the default
+        /// concurrent lease, keeping the named-user lease.
+        /// </summary>
+        [Fact]
+        public void EditionPage_PlatinumTurnsNamedUserToConcurrent()
+        {
+            DeploymentData deployment = NewWizardDeployment();
+            deployment.LeasedUserLeasePeriod = new LeaseTimePeriod(2 * 24 * 60);
+            deployment.CCULeasePeriod = new LeaseTimePeriod(5 * 60);
+            using (DialogDriver driver = new DialogDriver())
+            {
+                RunWizard(driver, delegate(WizardDialog wizard)
+                {
+                    ComboBox edition = Find<ComboBox>(wizard, "comboBoxProductEdition");
+                    Button next = Find<Button>(wizard, "wizardNextButton");
+                    Assert.Equal(2, edition.SelectedIndex);
+                    edition.SelectedIndex = 0;
+                    Assert.False(next.Enabled);
+                    edition.SelectedIndex = 1;
+                    Assert.True(next.Enabled);
+                    driver.Answers.Enqueue(CtxButton.OK);
+                    Assert.True(wizard.GoNext());
+                }, new LicenseEditionPage(deployment), new ConfigureServicesPage());
+                Assert.Single(driver.Messages);
+            }
+            Assert.Equal(LicenseEdition.Platinum, deployment.LicenseEdition);
+            Assert.Equal(LicenseModel.Concurrent_User, deployment.LicenseModel);
+            Assert.Equal(new Deployment().CCULeasePeriod, deployment.CCULeasePeriod.TotalMinutes);
+            Assert.Equal(2 * 24 * 60, deployment.LeasedUserLeasePeriod.TotalMinutes);
+        }
+
+        /// <summary>
+        /// Declining the "no named user in Platinum" question keeps the page and the deployment.
+        /// </summary>
+        [Fact]
+        public void EditionPage_DecliningKeepsThePage()
+        {
+            DeploymentData deployment = NewWizardDeployment();
+            using (DialogDriver driver = new DialogDriver())
+            {
+                RunWizard(driver, delegate(WizardDialog wizard)
+                {
+                    Find<ComboBox>(wizard, "comboBoxProductEdition").SelectedIndex = 1;
+                    driver.Answers.Enqueue(CtxButton.Cancel);
+                    Assert.False(wizard.GoNext());
+                    Assert.IsType<LicenseEditionPage>(wizard.CurrentPage);
+                }, new LicenseEditionPage(deployment), new ConfigureServicesPage());
+            }
+            Assert.Equal(LicenseEdition.Enterprise, deployment.LicenseEdition);
+            Assert.Equal(LicenseModel.NamedUser, deployment.LicenseModel);
+        }
+        #endregion
+    }
+}
