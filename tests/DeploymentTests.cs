@@ -3,6 +3,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
+using Obrotro.PasswordManager.Admin.BusinessLayer;
+using Obrotro.PasswordManager.Admin.CommonUI.Data;
 using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.UI;
 using Obrotro.PasswordManager.UI.DataObject;
@@ -174,6 +176,39 @@ namespace Tests
             }
             Assert.Equal(LicenseEdition.Enterprise, deployment.LicenseEdition);
             Assert.Equal(LicenseModel.NamedUser, deployment.LicenseModel);
+        }
+        #endregion
+
+        #region Creation
+        /// <summary>
+        /// Finish on the confirmation page creates the deployment with its application group;
+        /// a second deployment of that name is refused with the store's message and keeps the
+        /// wizard open.
+        /// </summary>
+        [Fact]
+        public void ConfirmationPage_FinishCreatesTheDeploymentOnce()
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                DeploymentData deployment = NewWizardDeployment();
+                deployment.Name = "Sales";
+                deployment.SyncPointLocation = "example.com/Sales";
+                AppGroupData group = new AppGroupData(null, null, null, deployment.Deployment);
+                group.Name = "Office";
+                group.AppGroup.PolicyGuid = PolicyData.DefaultPolicyGuid;
+                deployment.AppGroupCollection.Add(group);
+                using (DialogDriver driver = new DialogDriver())
+                {
+                    bool finished = false;
+                    RunWizard(driver, delegate(WizardDialog wizard) { finished = wizard.Finish(); },
+                        new ConfirmationPage(deployment));
+                    Assert.Equal(i == 0, finished);
+                    Assert.Equal(i, driver.Messages.Count);
+                }
+            }
+            IDeployment stored = new DeploymentManager().ReadDeploymentByName(ValueData.StoreInfo, "Sales", false);
+            IApplicationGroup office = new ApplicationGroupManager().ReadApplicationGroupByName(ValueData.StoreInfo, stored, "Office", false);
+            Assert.Equal(PolicyData.DefaultPolicyGuid, office.PolicyGuid);
         }
         #endregion
     }

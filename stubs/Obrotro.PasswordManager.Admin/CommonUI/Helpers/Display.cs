@@ -107,5 +107,19 @@ namespace Obrotro.PasswordManager.Admin.CommonUI.Helpers
             }
             ShowMessageBox(text.ToString(), CtxButton.OK, CtxButton.OK, MessageBoxIcon.Error);
         }
+
+        /// <summary>
+        /// Shows the issues of a validation in one box: each issue's message id is its Target +
+        /// Code.
+        /// </summary>
+        public static void ErrorList(Obrotro.PasswordManager.Admin.Utilities.Validations.IValidationIssueList issues)
+        {
+            string[] ids = new string[issues.Count];
+            for (int i = 0; i < issues.Count; i++)
+            {
+                ids[i] = issues[i].Target + issues[i].Code;
+            }
+            ErrorList(ids);
+        }
     }
 }

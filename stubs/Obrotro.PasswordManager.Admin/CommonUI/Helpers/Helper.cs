@@ -48,7 +48,8 @@ namespace Obrotro.PasswordManager.Admin.CommonUI.Helpers
         {
             control.AccessibleName = string.Join(" ", texts);
         }
-            /// <summary>
+
+        /// <summary>
         /// True for a port number from 1 to 65535 written in digits.
         /// </summary>
         public static bool IsPortNumberValid(string port)
