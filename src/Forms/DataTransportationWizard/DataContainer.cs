@@ -8,11 +8,7 @@ using Obrotro.CMI.CmiInterface;
 using Obrotro.CMI.CmiLib;
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
 using Obrotro.PasswordManager.UI;
-using Obrotro.PasswordManager.UI.Forms.ApplicationWizard;
-using Obrotro.PasswordManager.UI.Forms.ApplicationWizard.SelectTemplatePages;
-using Obrotro.PasswordManager.Utilities;
 using Obrotro.PasswordManager.UI.Localisation;
-using Obrotro.PasswordManager.UI.Forms.ApplicationWizard.ConfigurationForm.ControlBoxes;
 using Obrotro.PasswordManager.UI.Helpers;
 
 namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard

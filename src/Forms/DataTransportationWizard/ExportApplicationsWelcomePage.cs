@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Obrotro.CMI.CmiInterface;
 using Obrotro.CMI.CmiLib;
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
-using Obrotro.CMI.CmiLib.CustomControls.IconButtonControl;
 using PMDisplay = Obrotro.PasswordManager.Admin.CommonUI.Helpers.Display;
 using Timer = Obrotro.PasswordManager.Admin.CommonUI.ObjectModel.Timer;
 using Obrotro.PasswordManager.Admin.Entities;
@@ -14,8 +13,6 @@ using Obrotro.PasswordManager.Admin.CommonUI.Data;
 using Obrotro.PasswordManager.Admin.CommonUI.ObjectModel;
 using Obrotro.PasswordManager.Admin.Utilities.Exceptions;
 using Obrotro.PasswordManager.Admin.Utilities.Validations;
-using Obrotro.PasswordManager.Admin.Entities.Web;
-using Obrotro.PasswordManager.ValueObjects;
 
 
 namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard

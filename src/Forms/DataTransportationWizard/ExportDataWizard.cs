@@ -1,12 +1,9 @@
 using System.ComponentModel;
 using Obrotro.CMI.CmiInterface;
 using Obrotro.CMI.CmiLib;
-using Obrotro.CMI.Properties;
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.PasswordManager.UI.Properties;
-using Obrotro.Console;
-using Obrotro.Console.Configuration;
 using Obrotro.CMI.CmiLib.CustomControls;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
 using Obrotro.PasswordManager.UI.Forms.DataTransportationWizard;

@@ -12,10 +12,7 @@ using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.CMI.CmiInterface;
 using Obrotro.CMI.CmiLib;
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
-using Obrotro.PasswordManager.UI.Forms.ApplicationWizard;
-using Obrotro.PasswordManager.UI.Forms.ApplicationWizard.SelectTemplatePages;
 
-using Obrotro.PasswordManager.UI.Dialogs;
 
 namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard
 {

@@ -3,12 +3,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Obrotro.PasswordManager.Admin.CommonControls;
-using Obrotro.PasswordManager.Logging;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.Forms;
-using Obrotro.PasswordManager.UI.Forms.ValueWizard;
 using Obrotro.PasswordManager.UI.Localisation;
-using Obrotro.PasswordManager.UI.WizardPages;
 using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
 

@@ -4,7 +4,6 @@ using Obrotro.PasswordManager.Admin.CommonControls;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.UI.Localisation;
-using Obrotro.PasswordManager.UI.Utilities.Image;
 using Obrotro.WinFormsControls.Forms;
 
 namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard
@@ -70,9 +69,9 @@ namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard
             string caption = this.Text;
             string message = LocalisedString.Load("PasswordManager_WarningMessage_", "WizardCancel");
             CtxButton result = Display.GetConfirmCancel(caption, message);
-            // Returns true only when the user answers Cancel in the confirmation. Any other answer
+            // Returns true only when the user answers Yes in the confirmation. Any other answer
             // keeps the wizard open.
-            return (result == CtxButton.Cancel);
+            return (result == CtxButton.Yes);
         }
 
         /// <summary>

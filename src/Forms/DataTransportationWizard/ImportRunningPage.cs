@@ -15,8 +15,8 @@ using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.Admin.Utilities.Validations;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.Localisation;
-using Obrotro.PasswordManager.UI.Wizards;
-using Obrotro.PasswordManager.UI.Wizards.DataTransportation;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
+using Helper = Obrotro.PasswordManager.UI.Helpers.Helper;
 
 namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard
 {
@@ -475,7 +475,7 @@ namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard
 				bool isOverwriteAll = false;
 
 				// Prepare container
-				Obrotro.PasswordManager.UI.Wizards.DataTransportation.DataContainer data = new Obrotro.PasswordManager.UI.Wizards.DataTransportation.DataContainer(OperationType.ImportAdminData);
+				DataContainer data = new DataContainer(OperationType.ImportAdminData);
 
 				try
 				{

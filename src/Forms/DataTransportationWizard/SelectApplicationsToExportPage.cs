@@ -96,7 +96,10 @@ namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard
                 // was loaded.
                 if (this.customListViewApps.Items.Count > 0)
                 {
-                    this.HostDialog.EnableButton(EditorButton.Next, true);
+                    // The page may not be hosted yet (the worker starts in the constructor);
+                    // PageActivate enables Next then.
+                    if (this.HostDialog != null)
+                        this.HostDialog.EnableButton(EditorButton.Next, true);
                     this.buttonClearAll.Enabled = this.buttonSelectAll.Enabled = true;
                 }
                 else

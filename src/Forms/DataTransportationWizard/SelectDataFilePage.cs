@@ -7,7 +7,7 @@ using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.Localisation;
-using Obrotro.PasswordManager.UI.Wizards.DataTransportation;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 using Obrotro.WinFormsControls.Forms;
 
 namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard
@@ -136,7 +136,7 @@ namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard
 							return false;
 						}
 						// keep the file name to use later
-							((ImportDataWizard)this.HostDialog).DataContainer = new Obrotro.PasswordManager.UI.Wizards.DataTransportation.DataContainer(OperationType.ImportAdminData);
+							((ImportDataWizard)this.HostDialog).DataContainer = new DataContainer(OperationType.ImportAdminData);
 							((ImportDataWizard)this.HostDialog).DataContainer.FileName = strFileName;
 					}
 

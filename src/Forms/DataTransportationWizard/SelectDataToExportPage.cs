@@ -8,8 +8,6 @@ using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.CMI.CmiInterface;
 using Obrotro.CMI.CmiLib;
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
-using Obrotro.PasswordManager.UI.Forms.ApplicationWizard;
-using Obrotro.PasswordManager.UI.Forms.ApplicationWizard.SelectTemplatePages;
 
 namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard
 {

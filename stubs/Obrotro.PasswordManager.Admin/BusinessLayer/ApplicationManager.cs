@@ -12,6 +12,9 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
         IApplication ReadApplicationByName(IStorageReference store, string name, bool shallow);
         IApplication ReadApplicationByGuid(IStorageReference store, string guid, bool shallow);
         IApplication CreateApplication(IStorageReference store, IApplication application);
+        IApplicationList ReadAllApplications(IStorageReference store, bool shallow);
+        IApplication UpdateApplication(IStorageReference store, IApplication application);
+        bool ExistsApplication(IStorageReference store, string name);
     }
 
     /// <summary>
@@ -136,6 +139,26 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
                     throw new EntityAlreadyExistsException(Kind, name);
                 }
             }
+        }
+
+        public IApplicationList ReadAllApplications(IStorageReference store, bool shallow)
+        {
+            return ReadAllApplications(store, shallow, false);
+        }
+
+        /// <summary>
+        /// True when an application has the name (in any case).
+        /// </summary>
+        public bool ExistsApplication(IStorageReference store, string name)
+        {
+            foreach (Application application in CentralStore.Read<ApplicationList>(store, Kind))
+            {
+                if (CentralStore.SameName(application.Name, name))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
     /// Reads and writes policies. Names are unique (in any case); the built-in "Default Policy"
     /// and "Domain Policy", created with the store, can be neither deleted nor renamed.
     /// </summary>
-    public class PolicyManager
+    public class PolicyManager : IPolicyManager
     {
         private const string Kind = "Policy";
         internal const string DefaultPolicyName = "Default Policy";
@@ -181,6 +181,21 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
                     throw new EntityAlreadyExistsException(Kind, name);
                 }
             }
+        }
+
+        /// <summary>
+        /// True when a policy has the name (in any case).
+        /// </summary>
+        public bool ExistsPolicy(IStorageReference store, string name)
+        {
+            foreach (Policy policy in CentralStore.Read<PolicyList>(store, Kind))
+            {
+                if (CentralStore.SameName(policy.Name, name))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }

@@ -170,7 +170,7 @@ namespace Obrotro.PasswordManager.Admin.Entities
     /// An application whose passwords the agent manages, with its forms.
     /// </summary>
     [Serializable]
-    public class Application : IApplication
+    public class Application : IApplication, IEntityInfo
     {
         private string m_guid = Policy.NewGuid();
         private string m_name = string.Empty;
@@ -188,11 +188,20 @@ namespace Obrotro.PasswordManager.Admin.Entities
         {
             m_pages.Add(page);
         }
+
+        /// <summary>
+        /// Checks the name (an issue per broken rule); true when none is broken.
+        /// </summary>
+        public bool Validate(Obrotro.PasswordManager.Admin.Utilities.Validations.IValidationIssueList issues)
+        {
+            return Obrotro.PasswordManager.Admin.Utilities.Validations.BusinessValidator.CheckName("Application.Name", m_name, issues);
+        }
     }
 
     public interface IApplicationList : IEnumerable
     {
         int Count { get; }
+        void Add(IApplication application);
     }
 
     [Serializable]

@@ -57,7 +57,7 @@ namespace Obrotro.PasswordManager.Admin.Entities
     /// value out of its own range (ValidationException); Validate checks the rules together.
     /// </summary>
     [Serializable]
-    public class Policy : IPolicy
+    public class Policy : IPolicy, IEntityInfo
     {
         public const int MaxPasswordLength = 128;
 
@@ -230,10 +230,24 @@ namespace Obrotro.PasswordManager.Admin.Entities
     public interface IPolicyList : IEnumerable
     {
         int Count { get; }
+        IPolicy this[int index] { get; }
+        void Remove(IPolicy policy);
     }
 
     [Serializable]
     public class PolicyList : List<Policy>, IPolicyList
     {
+        IPolicy IPolicyList.this[int index]
+        {
+            get { return this[index]; }
+        }
+
+        /// <summary>
+        /// Removes a policy given through its interface.
+        /// </summary>
+        public void Remove(IPolicy policy)
+        {
+            base.Remove((Policy)policy);
+        }
     }
 }
