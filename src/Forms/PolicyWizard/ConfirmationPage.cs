@@ -7,7 +7,6 @@ using Obrotro.PasswordManager.Admin.Utilities.Exceptions;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
-using Obrotro.PasswordManager.Admin.CommonUI.Forms;
 using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
 
 namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard

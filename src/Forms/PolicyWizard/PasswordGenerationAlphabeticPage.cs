@@ -13,6 +13,7 @@ namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
     using System;
     using System.ComponentModel;
     using System.Windows.Forms;
+    using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 
     /// <summary>
     /// Policy page for lowercase and uppercase use in generated passwords: whether each case is

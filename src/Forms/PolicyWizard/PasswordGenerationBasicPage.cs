@@ -5,11 +5,6 @@ namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
     using System.Windows.Forms;
         using Obrotro.Diagnostics.Tracing;
     using Obrotro.CMI.CmiInterface;
-    using Obrotro.CMI.CmiLib.Logging;
-    using Obrotro.CMI.CmiLib.Serialization;
-    using Obrotro.CMI.CmiLib.Exceptions;
-    using Obrotro.CmiInterface;
-    using Obrotro.CmiInterface.Objects;
     using Obrotro.CMI.CmiLib;
     using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
     using Obrotro.PasswordManager.UI.DataObject;

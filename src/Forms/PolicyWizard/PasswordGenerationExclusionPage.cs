@@ -313,13 +313,13 @@ namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
         #region Property Editor Overloads
 
         /// <summary>
-        /// Commits the page's controls into the policy. Inside the wizard this happens only on
-        /// Finish. Outside it, every navigation except Back commits. Any other navigation writes
+        /// Commits the page's controls into the policy. Inside the wizard this happens on Next,
+        /// as on the other pages. Outside it, every navigation except Back commits. Any other navigation writes
         /// nothing and falls through to the final return.
         /// </summary>
         public override bool PageValidate(EditorNavigation navigation)
         {
-            if ((m_InWizard && navigation == EditorNavigation.Finish) ||
+            if ((m_InWizard && navigation == EditorNavigation.Next) ||
                 (!m_InWizard && navigation != EditorNavigation.Back))
             {
                 // Exclusion list
@@ -436,11 +436,11 @@ namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
             try
             {
                 // The navigation is chosen so the commit branch in PageValidate is always taken:
-                // Finish inside the wizard, OK outside it.
+                // Next inside the wizard, OK outside it.
                 EditorNavigation editorNavigation = EditorNavigation.Next;
                 if(m_InWizard)
                 {
-                    editorNavigation = EditorNavigation.Finish;
+                    editorNavigation = EditorNavigation.Next;
                 }
                 else
                 {

@@ -13,6 +13,7 @@ using Obrotro.PasswordManager.Admin.CommonControls;
 
 using Obrotro.CMI.CmiInterface;
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 
 namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
 {

@@ -12,6 +12,7 @@ using Obrotro.PasswordManager.Admin.Utilities.Validations;
 
 using Obrotro.CMI.CmiInterface;
 using Obrotro.WinFormsControls.Forms;
+using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 
 namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
 {

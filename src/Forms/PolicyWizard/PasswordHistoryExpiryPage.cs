@@ -9,12 +9,12 @@ namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
   using Obrotro.PasswordManager.Admin.Utilities.Validations;
   using Obrotro.PasswordManager.Admin.Utilities.Exceptions;
   using Obrotro.PasswordManager.Admin.Entities;
-  using Obrotro.PasswordManager.Admin.CommonUI.UIData;
   using Obrotro.PasswordManager.UI.Localisation;
   using Obrotro.PasswordManager.UI.DataObject;
   using Obrotro.PasswordManager.Admin.CommonControls;
   using Obrotro.PasswordManager.Admin.CommonUI.Helpers;
   using Obrotro.PasswordManager.UI.Helpers;
+  using Display = Obrotro.PasswordManager.UI.Helpers.Display;
   internal class PasswordHistoryExpiryPage : PageBase
   {
     private System.ComponentModel.IContainer components;
