@@ -186,8 +186,8 @@ namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
 
         #region Event handlers
         /// <summary>
-        /// Only an OK close triggers saving. If the deployment warning is declined, e.Cancel stays
-        /// unset and the dialog closes without saving.
+        /// Only an OK close triggers saving. If the deployment warning is declined, the dialog
+        /// stays open without saving.
         /// </summary>
         private void EditPolicyPropertyDialog_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -227,6 +227,10 @@ namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
                         {
                             e.Cancel = true;
                         }
+                    }
+                    else
+                    {
+                        e.Cancel = true;
                     }
                 }
             }

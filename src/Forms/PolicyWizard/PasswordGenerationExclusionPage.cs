@@ -92,19 +92,29 @@ namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
             // For example, the stored text "a\"b","c" loads as two items: a"b and c.
             lbxExclList.Items.Clear();
             string s = policy.ExclusionList;
-            string spliter = ",";
-            string[] split = s.Split(spliter.ToCharArray());
-            foreach (string x in split)
+            // The items are split at the commas between quoted items only, so an item may hold a
+            // comma; an escape (\" or \\) keeps the character after it.
+            StringBuilder item = new StringBuilder();
+            bool inItem = false;
+            for (int i = 0; i < s.Length; i++)
             {
-                // filter substring < 2 length as it is a "" quote and nothing
-                if (x.Length > 2)
+                if (inItem && s[i] == '\\' && i + 1 < s.Length)
                 {
-                    // Removing the first and last characters strips the surrounding quotes. The
-                    // remaining escapes are then undone, \" first and then \\.
-                    string s2 = x.Remove(0, 1);
-                    string s3 = s2.Remove(s2.Length - 1, 1);
-                    string s4 = s3.Replace("\\\"", "\"").Replace("\\\\", "\\");
-                    lbxExclList.Items.Add(s4);
+                    item.Append(s[++i]);
+                }
+                else if (s[i] == '"')
+                {
+                    // filter "" as it is a quote and nothing
+                    if (inItem && item.Length > 0)
+                    {
+                        lbxExclList.Items.Add(item.ToString());
+                    }
+                    item.Length = 0;
+                    inItem = !inItem;
+                }
+                else if (inItem)
+                {
+                    item.Append(s[i]);
                 }
             }
 

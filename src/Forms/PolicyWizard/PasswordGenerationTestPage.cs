@@ -645,6 +645,9 @@ namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
                         if(inLiteral == true && prevChar == '\\')
                         {
                             sb.Append('\\');
+                            // The escape is used up: a quote after it closes the entry.
+                            prevChar = '\0';
+                            continue;
                         }
                         break;
                     }
