@@ -1,5 +1,8 @@
 using System;
 using System.Windows.Forms;
+using Obrotro.PasswordManager.Admin.BusinessLayer;
+using Obrotro.PasswordManager.Admin.CommonUI.Data;
+using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication;
 using Xunit;
 
@@ -43,6 +46,35 @@ namespace Tests
                 Assert.True(form.Visible);
                 Assert.Null(form.Question[English]);
             }
+        }
+
+        [Fact]
+        public void GroupWithANameInUseIsRefused()
+        {
+            IQBA2Configuration configuration = new QBA2Manager().Read(ValueData.StoreInfo);
+            QBA2Question question = new QBA2Question();
+            question[English] = "Where were you born?";
+            configuration.Questions.Add(question);
+            IQBA2QuestionGroup group = configuration.QuestionGroups.CreateNewGroup();
+            group.Name = "Childhood";
+            group.Add(question);
+            configuration.QuestionGroups.Add(group);
+
+            using (DialogDriver driver = new DialogDriver())
+            using (EditSecurityQuestionGroupForm form = new EditSecurityQuestionGroupForm(null))
+            {
+                form.QBA2Config = configuration;
+                form.Language = "English";
+                form.Show();
+                Find<TextBox>(form, "txtQuestionGroupName").Text = "CHILDHOOD";
+                Find<ListView>(form, "lvSecurityQuestions").Items[0].Checked = true;
+                form.DialogResult = DialogResult.OK;
+                form.Close();
+                Assert.Equal(new string[] { "Another question group already has this name. Enter a different name." }, driver.Messages.ToArray());
+                Assert.True(form.Visible);
+                Assert.Null(form.QuestionGroup);
+            }
+            Assert.Equal(1, configuration.QuestionGroups.Count);
         }
     }
 }
