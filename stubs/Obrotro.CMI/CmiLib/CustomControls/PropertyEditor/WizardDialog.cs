@@ -123,6 +123,9 @@ namespace Obrotro.CMI.CmiLib.CustomControls.PropertyEditor
             Controls.Add(m_buttonPanel);
             AcceptButton = m_nextButton;
             CancelButton = m_cancelButton;
+            // Setting CancelButton gives the button DialogResult.Cancel, which would close the
+            // wizard after a Cancel that the user did not confirm.
+            m_cancelButton.DialogResult = DialogResult.None;
             ResumeLayout(false);
         }
         #endregion
