@@ -9,11 +9,9 @@ using Obrotro.CMI.CmiInterface;
 using Obrotro.CMI.CmiLib;
 using Obrotro.CMI.CmiLib.CustomControls;
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
-using Obrotro.CMI.CmiLib.CustomControls.BaseEditor;
 using Obrotro.PasswordManager.UI.Helpers;
 using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.UI.Localisation;
-using Obrotro.CMI.CmiLib.CustomControls.FileBrowser;
 using Display = Obrotro.PasswordManager.UI.Helpers.Display;
 
 namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
