@@ -14,7 +14,9 @@ namespace Tests
     /// Drives the modal windows that the code under test opens, from inside their own message
     /// loop. Message boxes are recorded in Messages and answered with the next of Answers (else
     /// their default button); other forms go to the handlers given to When, in order. A form that
-    /// no handler takes is closed and recorded in Unexpected.
+    /// no handler takes is closed and recorded in Unexpected. Answers and handlers run as posted
+    /// messages, after the timer's tick: under Mono the timer does not tick while its own handler
+    /// runs, so a handler that opens another window is still driven.
     /// </summary>
     public sealed class DialogDriver : IDisposable
     {
@@ -57,11 +59,12 @@ namespace Tests
                     Messages.Add(box.Message);
                     if (Answers.Count > 0)
                     {
-                        Click(box, "button" + Answers.Dequeue());
+                        string button = "button" + Answers.Dequeue();
+                        box.BeginInvoke((MethodInvoker)delegate { Click(box, button); });
                     }
                     else
                     {
-                        box.Close();
+                        box.BeginInvoke((MethodInvoker)box.Close);
                     }
                     return;
                 }
@@ -74,7 +77,7 @@ namespace Tests
                 }
                 Action<Form> handler = m_handlers[index].Value;
                 m_handlers.RemoveAt(index);
-                handler(form);
+                form.BeginInvoke((MethodInvoker)delegate { handler(form); });
                 return;
             }
         }
