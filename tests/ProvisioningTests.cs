@@ -127,9 +127,8 @@ namespace Tests
         /// Runs the import wizard as a user does: welcome, the file, the preview. When the preview
         /// lets the user go on and run is true, Next sends the requests and the run is awaited.
         /// Then finish
-        /// (answering the unsaved-report warning), or cancel, or do what end does (posted, so
-        /// that the driver answers the message boxes that it brings). Returns the lines of the
-        /// last page.
+        /// (answering the unsaved-report warning), or cancel, or do what end does. Returns the
+        /// lines of the last page.
         /// </summary>
         private static List<string> RunImport(DialogDriver driver, string file, bool finish, out bool previewPassed)
         {
@@ -157,8 +156,7 @@ namespace Tests
                     WaitFor(delegate { return Find<Button>(wizard, "wizardFinishButton").Enabled; });
                 }
                 lines = Lines(wizard.CurrentPage);
-                // Posted, so that the message boxes it brings are answered by the driver.
-                wizard.BeginInvoke(new MethodInvoker(delegate { end(wizard); }));
+                end(wizard);
             });
             ImportProvisionWizard shown = new ImportProvisionWizard();
             shown.ProvisionSvcBaseURL = c_serviceBase;

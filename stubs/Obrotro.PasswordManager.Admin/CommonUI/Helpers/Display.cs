@@ -75,5 +75,51 @@ namespace Obrotro.PasswordManager.Admin.CommonUI.Helpers
         {
             return CtxMessageBox.Show(text, Application.ProductName, buttons, defaultButton, icon);
         }
+
+        /// <summary>
+        /// Shows the errors of a validation in one box: the message of each id (loaded with the
+        /// error prefix), one a line.
+        /// </summary>
+        public static void ErrorList(string[] ids)
+        {
+            ErrorList(ids, null);
+        }
+
+        /// <summary>
+        /// Shows the errors of a validation in one box: the summary message (its id loaded with
+        /// the error prefix and formatted with the args; none when summaryId is null), then the
+        /// message of each id, one a line.
+        /// </summary>
+        public static void ErrorList(string[] ids, string summaryId, params string[] args)
+        {
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            if (summaryId != null)
+            {
+                text.Append(Globals.LocalizedStrings.Load("PasswordManager_ErrorMessage_", summaryId, args));
+            }
+            foreach (string id in ids)
+            {
+                if (text.Length > 0)
+                {
+                    text.Append(Environment.NewLine);
+                }
+                text.Append(Globals.LocalizedStrings.Load("PasswordManager_ErrorMessage_", id));
+            }
+            ShowMessageBox(text.ToString(), CtxButton.OK, CtxButton.OK, MessageBoxIcon.Error);
+        }
+
+        /// <summary>
+        /// Shows the issues of a validation in one box: each issue's message id is its Target +
+        /// Code.
+        /// </summary>
+        public static void ErrorList(Obrotro.PasswordManager.Admin.Utilities.Validations.IValidationIssueList issues)
+        {
+            string[] ids = new string[issues.Count];
+            for (int i = 0; i < issues.Count; i++)
+            {
+                ids[i] = issues[i].Target + issues[i].Code;
+            }
+            ErrorList(ids);
+        }
     }
 }
