@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using System.Windows.Forms;
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
 using Obrotro.PasswordManager.Admin.BusinessLayer;
+using Obrotro.PasswordManager.Admin.CommonUI;
 using Obrotro.PasswordManager.Admin.CommonUI.Data;
 using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.UI;
@@ -50,33 +51,54 @@ namespace Tests
                 {
                     wizard.AddPage(page);
                 }
-                Exception failure = null;
-                // The steps run from the wizard's message loop, not from the driver's timer, so
-                // that the driver can answer the message boxes that they open.
-                driver.When<WizardDialog>(delegate(WizardDialog w)
-                {
-                    w.BeginInvoke((MethodInvoker)delegate
-                    {
-                        try
-                        {
-                            steps(w);
-                        }
-                        catch (Exception exception)
-                        {
-                            failure = exception;
-                        }
-                        finally
-                        {
-                            w.Cancel();
-                        }
-                    });
-                });
-                wizard.ShowDialog();
-                if (failure != null)
-                {
-                    throw new Exception(failure.Message, failure);
-                }
+                Run(driver, wizard, steps, delegate(WizardDialog w) { w.Cancel(); });
             }
+        }
+
+        /// <summary>
+        /// Shows the dialog, runs the steps on it while it is up, then closes it if it is still
+        /// up. The steps run from the dialog's message loop, not from the driver's timer, so that
+        /// the driver can answer the message boxes that they open.
+        /// </summary>
+        private static void Run<T>(DialogDriver driver, T dialog, Action<T> steps, Action<T> close) where T : Form
+        {
+            Exception failure = null;
+            driver.When<T>(delegate(T shown)
+            {
+                shown.BeginInvoke((MethodInvoker)delegate
+                {
+                    try
+                    {
+                        steps(shown);
+                    }
+                    catch (Exception exception)
+                    {
+                        failure = exception;
+                    }
+                    finally
+                    {
+                        if (shown.Visible)
+                        {
+                            close(shown);
+                        }
+                    }
+                });
+            });
+            dialog.ShowDialog();
+            if (failure != null)
+            {
+                throw new Exception(failure.Message, failure);
+            }
+        }
+
+        /// <summary>
+        /// Fills the licensing page's server and port.
+        /// </summary>
+        private static void EnterLicenceServer(Control page, int port)
+        {
+            Find<TextBox>(page, "textBoxLicenseServer").Text = "localhost";
+            Find<CheckBox>(page, "checkBoxUseDefault").Checked = false;
+            Find<TextBox>(page, "textBoxLicenseServerPortNumber").Text = port.ToString();
         }
 
         private static T Find<T>(Control parent, string name) where T : Control
@@ -209,6 +231,77 @@ namespace Tests
             IDeployment stored = new DeploymentManager().ReadDeploymentByName(ValueData.StoreInfo, "Sales", false);
             IApplicationGroup office = new ApplicationGroupManager().ReadApplicationGroupByName(ValueData.StoreInfo, stored, "Office", false);
             Assert.Equal(PolicyData.DefaultPolicyGuid, office.PolicyGuid);
+        }
+        #endregion
+
+        #region Licensing
+        /// <summary>
+        /// The licensing page in the wizard, with the refusing licence library and a licence
+        /// server that answers: Next keeps the server and brings the licence allocation page,
+        /// whose Next reports that no licence is found and stays; only its "continue" box goes on.
+        /// </summary>
+        [Fact]
+        public void LicensingPage_NoLicenceFound_GoesOnOnlyByContinue()
+        {
+            DeploymentData deployment = NewWizardDeployment();
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            try
+            {
+                using (DialogDriver driver = new DialogDriver())
+                {
+                    RunWizard(driver, delegate(WizardDialog wizard)
+                    {
+                        EnterLicenceServer(wizard.CurrentPage, port);
+                        Assert.True(wizard.GoNext());
+                        Assert.IsType<AllocateLicensePage>(wizard.CurrentPage);
+                        Assert.Empty(driver.Messages);
+                        Assert.False(wizard.GoNext());
+                        Assert.Equal(new string[] { "No licence for this edition was found on the licence server." }, driver.Messages.ToArray());
+                        Find<CheckBox>(wizard.CurrentPage, "checkBoxContinue").Checked = true;
+                        Assert.True(wizard.GoNext());
+                        Assert.IsType<ConfigureServicesPage>(wizard.CurrentPage);
+                    }, new LicensingPage(deployment), new ConfigureServicesPage());
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+            Assert.Equal("localhost:" + port, deployment.LicenseServerAndPort);
+        }
+
+        /// <summary>
+        /// The licensing page in a property dialog: OK reports that no licence is found and keeps
+        /// the dialog open; the stored server is not changed.
+        /// </summary>
+        [Fact]
+        public void LicensingPage_InPropertyDialog_NoLicenceKeepsItOpen()
+        {
+            DeploymentData deployment = new DeploymentData(null, null);
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            try
+            {
+                using (DialogDriver driver = new DialogDriver())
+                using (PropertyDialogBase dialog = new PropertyDialogBase())
+                {
+                    dialog.AddPage(new LicensingPage(deployment));
+                    Run(driver, dialog, delegate(PropertyDialogBase shown)
+                    {
+                        EnterLicenceServer(shown.CurrentPage, port);
+                        Assert.False(shown.Ok());
+                        Assert.Equal(new string[] { "No licence for this edition was found on the licence server." }, driver.Messages.ToArray());
+                    }, delegate(PropertyDialogBase shown) { DialogDriver.Click(shown, "propertyDialogCancelButton"); });
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+            Assert.Equal(string.Empty, deployment.LicenseServerAndPort);
         }
         #endregion
     }
