@@ -186,9 +186,7 @@ namespace Obrotro.PasswordManager.UI.Forms
         /// </summary>
         public virtual void OnRefresh()
         {
-#if CMIEXTENSION_IN_BUILD
             ((CmiExtension)m_extension).Framework.ExecuteICmiTask(m_task);
-#endif
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]

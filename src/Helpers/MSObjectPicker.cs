@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using Obrotro.PasswordManager.Admin.CommonUI.MsObjectPicker;
 using Obrotro.PasswordManager.Admin.BusinessLayer;
 using Obrotro.PasswordManager.Admin.Entities;
@@ -21,8 +20,14 @@ namespace Obrotro.PasswordManager.UI.Helpers
 			DSOP_SCOPE_FLAG_FLAGS = (uint)MsObjectPickerType.DSOP_SCOPE_FLAG.WANT_PROVIDER_LDAP;
 		}
 
-		[DllImport("user32.dll")]
-		private static extern IntPtr GetForegroundWindow();
+		/// <summary>
+		/// The application's active form (user32's GetForegroundWindow does not exist under Mono).
+		/// </summary>
+		private static IntPtr GetForegroundWindow()
+		{
+			System.Windows.Forms.Form active = System.Windows.Forms.Form.ActiveForm;
+			return (active != null) ? active.Handle : IntPtr.Zero;
+		}
 
 		/// <summary>
 		/// ONLY FOR RAPTOR WIZARD USE. Other code should use SelectUser(IStorageReference, IntPtr)
