@@ -14,6 +14,8 @@ namespace Obrotro.PasswordManager.UI.Properties
         private static Bitmap m_adGroupInvalid;
         private static Bitmap m_arrowRight;
         private static Bitmap m_arrowLeft;
+        private static Bitmap m_arrowUp;
+        private static Bitmap m_arrowDown;
         private static readonly object m_lock = new object();
         #endregion
 
@@ -52,6 +54,22 @@ namespace Obrotro.PasswordManager.UI.Properties
         internal static Bitmap ARROW_LEFT
         {
             get { return Placeholder(ref m_arrowLeft); }
+        }
+
+        /// <summary>
+        /// The Move Up button's arrow.
+        /// </summary>
+        internal static Bitmap ARROW_UP
+        {
+            get { return Placeholder(ref m_arrowUp); }
+        }
+
+        /// <summary>
+        /// The Move Down button's arrow.
+        /// </summary>
+        internal static Bitmap ARROW_DOWN
+        {
+            get { return Placeholder(ref m_arrowDown); }
         }
 
         private static Bitmap Placeholder(ref Bitmap image)

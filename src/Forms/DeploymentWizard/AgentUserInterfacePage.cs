@@ -50,9 +50,9 @@ namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
 
             Obrotro.PasswordManager.Admin.CommonControls.Helpers.WindowsControlHelper.UpdateLabelForAccessibility(this, labelLogonManagerColumns);
 
-            Obrotro.PasswordManager.Admin.CommonControls.Helpers.ButtonHandler.CreateButtonGroup(new Control[] { checkDisplayComputerName, checkShowTrayIcon, checkUpDownAutoLogonDelay });
-            Obrotro.PasswordManager.Admin.CommonControls.Helpers.ButtonHandler.CreateButtonGroup(new ButtonBase[] { buttonAdd, buttonRemove });
-            Obrotro.PasswordManager.Admin.CommonControls.Helpers.ButtonHandler.CreateButtonGroup(new ButtonBase[] { buttonUp, buttonDown });
+            ButtonHandler.CreateButtonGroup(new Control[] { checkDisplayComputerName, checkShowTrayIcon, checkUpDownAutoLogonDelay });
+            ButtonHandler.CreateButtonGroup(new ButtonBase[] { buttonAdd, buttonRemove });
+            ButtonHandler.CreateButtonGroup(new ButtonBase[] { buttonUp, buttonDown });
 
             // The order of these Add calls sets the image indices used below: 0 down, 1 left, 2
             // right, 3 up.

@@ -50,9 +50,9 @@ namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
 			InitializeComponent();
 			Obrotro.PasswordManager.Admin.CommonControls.Helpers.WindowsControlHelper.
 				UpdateLabelForAccessibility(this.groupBoxClientSideAppDefs, this.label1);
-			Obrotro.PasswordManager.Admin.CommonControls.Helpers.ButtonHandler.
+			ButtonHandler.
 				CreateButtonGroup(new System.Windows.Forms.ButtonBase[]{this.checkClientSideAppDef, this.checkHostMainFrameSupport});
-			Obrotro.PasswordManager.Admin.CommonControls.Helpers.ButtonHandler.
+			ButtonHandler.
 				CreateButtonGroup(new System.Windows.Forms.ButtonBase[]{this.radioButtonAllApps, this.radioButtonAppsByUsers, this.radioButtonAppsWithAgent});
 			this.deployment =  data;
 			
