@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Specialized;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Windows.Forms;
+using Obrotro.CMI.CmiInterface;
 using Obrotro.CMI.CmiLib.CustomControls.PropertyEditor;
 using Obrotro.PasswordManager.Admin.BusinessLayer;
 using Obrotro.PasswordManager.Admin.CommonUI;
@@ -9,6 +12,7 @@ using Obrotro.PasswordManager.Admin.CommonUI.Data;
 using Obrotro.PasswordManager.Admin.Entities;
 using Obrotro.PasswordManager.UI;
 using Obrotro.PasswordManager.UI.DataObject;
+using Obrotro.PasswordManager.UI.Forms;
 using Obrotro.PasswordManager.UI.Forms.DeploymentWizard;
 using Obrotro.WinFormsControls.Forms;
 using Xunit;
@@ -19,7 +23,7 @@ namespace Tests
     /// The deployment wizard, the deployment dialog and their pages, over a temporary store.
     /// </summary>
     [Collection("Store")]
-    public class DeploymentTests : IDisposable
+    public class DeploymentTests : IDisposable, ICmiFramework2
     {
         private readonly TemporaryStore m_store = new TemporaryStore();
 
@@ -56,33 +60,29 @@ namespace Tests
         }
 
         /// <summary>
-        /// Shows the dialog, runs the steps on it while it is up, then closes it if it is still
-        /// up. The steps run from the dialog's message loop, not from the driver's timer, so that
-        /// the driver can answer the message boxes that they open.
+        /// Shows the dialog, runs the steps on it while it is up (the driver runs them from the
+        /// dialog's message loop), then closes it if they did not.
         /// </summary>
         private static void Run<T>(DialogDriver driver, T dialog, Action<T> steps, Action<T> close) where T : Form
         {
             Exception failure = null;
             driver.When<T>(delegate(T shown)
             {
-                shown.BeginInvoke((MethodInvoker)delegate
+                try
                 {
-                    try
+                    steps(shown);
+                }
+                catch (Exception exception)
+                {
+                    failure = exception;
+                }
+                finally
+                {
+                    if (shown.DialogResult == DialogResult.None)
                     {
-                        steps(shown);
+                        close(shown);
                     }
-                    catch (Exception exception)
-                    {
-                        failure = exception;
-                    }
-                    finally
-                    {
-                        if (shown.Visible)
-                        {
-                            close(shown);
-                        }
-                    }
-                });
+                }
             });
             dialog.ShowDialog();
             if (failure != null)
@@ -104,6 +104,110 @@ namespace Tests
         private static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
+        }
+        #endregion
+
+        #region Jobs
+        /// <summary>
+        /// The new-deployment wizard as a user goes through it: name and location, an application
+        /// group (with the default policy), the licence server on the default port (its check
+        /// skipped by the page's "continue" box), the default protection method, automatic key
+        /// recovery (the previous password needs a protection method this console never sets, and
+        /// the security questions need a question group for key recovery) with its service
+        /// address not contacted, then Finish: the deployment is in the store with its group.
+        /// </summary>
+        [Fact]
+        public void NewDeploymentWizard_CreatesTheDeploymentWithItsGroup()
+        {
+            CmiExtension extension = new CmiExtension(this);
+            extension.Initialise(this, null);
+            Assert.True(extension.StartDiscovery(delegate(int a, int b, out bool abort) { abort = false; },
+                delegate(CmoTreeNode tree, ICmo parent, out bool abort) { abort = false; },
+                delegate(int count, bool aborted) { }));
+            for (int i = 0; i < 200 && extension.StructuredCmoTreeNodes.Count < 4; i++)
+            {
+                Thread.Sleep(50);
+            }
+            using (DialogDriver driver = new DialogDriver())
+            using (NewDeploymentWizard wizard = new NewDeploymentWizard(extension))
+            {
+                driver.When<EditApplicationGroupForm>(delegate(EditApplicationGroupForm f)
+                {
+                    Find<TextBox>(f, "textBoxName").Text = "Office";
+                    DialogDriver.Click(f, "buttonOK");
+                });
+                Run(driver, wizard, delegate(NewDeploymentWizard w)
+                {
+                    Find<TextBox>(w.CurrentPage, "textBoxName").Text = "Sales";
+                    Find<TextBox>(w.CurrentPage, "textBoxLocation").Text = "example.com/Sales";
+                    Assert.True(w.GoNext());
+                    Assert.True(w.GoNext());
+                    DialogDriver.Click(w.CurrentPage, "buttonAdd");
+                    Assert.True(w.GoNext());
+                    Assert.True(w.GoNext());
+                    Find<TextBox>(w.CurrentPage, "textBoxLicenseServer").Text = "licences.example.com";
+                    Find<CheckBox>(w.CurrentPage, "checkBoxContinue").Checked = true;
+                    Assert.True(w.GoNext());
+                    Assert.True(w.GoNext());
+                    Assert.False(Find<RadioButton>(w.CurrentPage, "radioButtonPreviousPassword").Enabled);
+                    Find<RadioButton>(w.CurrentPage, "radioButtonAKR").Checked = true;
+                    while (!(w.CurrentPage is KeyRecoveryServicePage))
+                    {
+                        Assert.True(w.GoNext());
+                    }
+                    Find<TextBox>(w.CurrentPage, "tbURL").Text = "recovery.example.com";
+                    Find<CheckBox>(w.CurrentPage, "cbContinue").Checked = true;
+                    Assert.True(w.GoNext());
+                    Assert.True(w.GoNext());
+                    Assert.IsType<ConfirmationPage>(w.CurrentPage);
+                    DialogDriver.Click(w, "wizardFinishButton");
+                }, delegate(NewDeploymentWizard w) { driver.Answers.Enqueue(CtxButton.Yes); w.Cancel(); });
+                Assert.Equal(DialogResult.OK, wizard.DialogResult);
+                Assert.Empty(driver.Messages);
+                Assert.Empty(driver.Unexpected);
+            }
+            IDeployment stored = new DeploymentManager().ReadDeploymentByName(ValueData.StoreInfo, "Sales", false);
+            Assert.Equal("licences.example.com:27000", stored.LicenseServerAndPort);
+            Assert.Equal(KeyRecoveryMethodValue.KeyRecovery, stored.KeyRecoveryMethod);
+            IApplicationGroup office = new ApplicationGroupManager().ReadApplicationGroupByName(ValueData.StoreInfo, stored, "Office", false);
+            Assert.Equal(PolicyData.DefaultPolicyGuid, office.PolicyGuid);
+        }
+
+        /// <summary>
+        /// The deployment dialog: a changed description and agent behaviour are kept by OK.
+        /// </summary>
+        [Fact]
+        public void EditDeploymentPropertyDialog_KeepsTheChangedSettings()
+        {
+            Deployment entity = new Deployment();
+            entity.Name = "Sales";
+            entity.UniqueId = "example.com/Sales";
+            IDeployment created = new DeploymentManager().CreateDeployment(ValueData.StoreInfo, entity);
+            Assert.True(created.AllowPause);
+            using (DialogDriver driver = new DialogDriver())
+            using (EditDeploymentPropertyDialog dialog = new EditDeploymentPropertyDialog(new DeploymentData("Sales", created.Guid)))
+            {
+                driver.When<ShowProgressStatusForm>(delegate(ShowProgressStatusForm f) { });
+                Run(driver, dialog, delegate(EditDeploymentPropertyDialog shown)
+                {
+                    Find<TextBox>(shown.CurrentPage, "textBoxDescription").Text = "Sales staff";
+                    TreeView tree = Find<TreeView>(shown, "u_treeView");
+                    foreach (TreeNode node in tree.Nodes)
+                    {
+                        if (node.Tag is AgentBehaviorPage)
+                        {
+                            tree.SelectedNode = node;
+                        }
+                    }
+                    Find<CheckBox>(shown.CurrentPage, "checkBoxAllowPause").Checked = false;
+                    DialogDriver.Click(shown, "propertyDialogOkButton");
+                }, delegate(EditDeploymentPropertyDialog shown) { DialogDriver.Click(shown, "propertyDialogCancelButton"); });
+                Assert.Equal(DialogResult.OK, dialog.DialogResult);
+                Assert.Empty(driver.Messages);
+            }
+            IDeployment stored = new DeploymentManager().ReadDeploymentByName(ValueData.StoreInfo, "Sales", false);
+            Assert.Equal("Sales staff", stored.Description);
+            Assert.False(stored.AllowPause);
         }
         #endregion
 
@@ -302,6 +406,36 @@ namespace Tests
                 listener.Stop();
             }
             Assert.Equal(string.Empty, deployment.LicenseServerAndPort);
+        }
+        #endregion
+        #region ICmiFramework2 (the console's side, as the wizard needs it)
+        public void RegisterExtension(ICmiExtension extension)
+        {
+        }
+
+        public void UnRegisterExtension(ICmiExtension extension)
+        {
+        }
+
+        public IWin32Window DiscoveryLock
+        {
+            get { return null; }
+        }
+
+        public void DiscoverCmoTree(StringCollection path)
+        {
+        }
+
+        public void NoteCmoChanged(ICmo cmo, NotificationFlags flags)
+        {
+        }
+
+        public void RenameNode(StringCollection path, string newName)
+        {
+        }
+
+        public void ExecuteICmiTask(ICmiTask task)
+        {
         }
         #endregion
     }
