@@ -33,7 +33,6 @@ namespace Tests
         /// <summary>
         /// Shows the dialog; once it is up, fills it and presses the button. A dialog that stays
         /// open after the press has refused the input: it is then cancelled, and Cancel returned.
-        /// (A press made inside the driver's handler would block the driver under Mono.)
         /// </summary>
         private DialogResult Press<T>(T form, Action<T> fill, string button) where T : Form
         {
@@ -47,16 +46,11 @@ namespace Tests
                     form.DialogResult = DialogResult.Cancel;
                 }
             };
-            // The press runs after the driver's handler has returned, so that the driver can
-            // answer the message boxes that it opens.
             m_driver.When<T>(delegate(T f)
             {
-                f.BeginInvoke((MethodInvoker)delegate
-                {
-                    fill(f);
-                    DialogDriver.Click(f, button);
-                    check.Start();
-                });
+                fill(f);
+                DialogDriver.Click(f, button);
+                check.Start();
             });
             try
             {

@@ -32,7 +32,8 @@ namespace Obrotro.PasswordManager.UI.Forms
 
         #region Windows Form Designer generated code
         /// <summary>
-        /// Creates the separator and the two buttons, which the derived dialogs place.
+        /// Creates the separator and the two buttons at the bottom right of a plain prompt dialog
+        /// (the delete dialog's size); the other derived dialogs place them in their own layout.
         /// </summary>
         private void InitializeComponent()
         {
@@ -41,18 +42,22 @@ namespace Obrotro.PasswordManager.UI.Forms
             this.btnCancel = new Button();
             this.SuspendLayout();
             this.lblSeperator.BorderStyle = BorderStyle.Fixed3D;
+            this.lblSeperator.Location = new Point(12, 122);
             this.lblSeperator.Name = "lblSeperator";
             this.lblSeperator.Size = new Size(360, 2);
+            this.btnOK.Location = new Point(232, 134);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new Size(75, 23);
             this.btnOK.Text = "OK";
             this.btnOK.Click += new EventHandler(this.btnOK_Click);
             this.btnCancel.DialogResult = DialogResult.Cancel;
+            this.btnCancel.Location = new Point(313, 134);
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.Size = new Size(75, 23);
             this.btnCancel.Text = "Cancel";
             this.AcceptButton = this.btnOK;
             this.CancelButton = this.btnCancel;
+            this.ClientSize = new Size(400, 169);
             this.Controls.Add(this.lblSeperator);
             this.Controls.Add(this.btnOK);
             this.Controls.Add(this.btnCancel);
