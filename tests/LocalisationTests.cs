@@ -1,3 +1,5 @@
+using System;
+using Ironring.Management.MMC;
 using Obrotro.PasswordManager.UI;
 using Obrotro.PasswordManager.UI.Localisation;
 using Xunit;
@@ -33,6 +35,25 @@ namespace Tests
         {
             Assert.Equal("This extension needs version 4.0 of the .NET runtime, but it runs on version 2.0.",
                 LocalisedString.Load("PasswordManager_ErrorMessage_", "UnsupportedCLRVersion", "4.0", "2.0"));
+        }
+
+        [Fact]
+        public void TheAboutMarkedForTheExtensionGivesItsDescriptionAndIcon()
+        {
+            About about = null;
+            foreach (Type type in typeof(MmcExtension).Assembly.GetTypes())
+            {
+                foreach (AboutSnapinAttribute attribute in type.GetCustomAttributes(typeof(AboutSnapinAttribute), false))
+                {
+                    if (attribute.SnapinType == typeof(MmcExtension))
+                    {
+                        about = (About)Activator.CreateInstance(type);
+                    }
+                }
+            }
+            Assert.Equal(LocalisedString.Load("PasswordManager_Global_", "Description"), about.Description);
+            Assert.StartsWith("Manages", about.Description);
+            Assert.NotNull(about.LargeImageIco);
         }
     }
 }

@@ -106,12 +106,18 @@ namespace PasswordManagerConsoleHost
         }
 
         /// <summary>
-        /// Runs the full discovery; the main window shows each tree as it arrives.
+        /// Runs the full discovery; the main window shows each tree as it arrives. An extension
+        /// whose configuration pages were cancelled is not discovered.
         /// </summary>
         public bool StartDiscovery()
         {
             if (m_extension == null)
             {
+                return false;
+            }
+            if (m_extension.RequiresDiscoveryConfiguration)
+            {
+                m_mainForm.ShowStatus("The extension is not configured.");
                 return false;
             }
             m_mainForm.ShowStatus("Discovering...");

@@ -5,7 +5,9 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Drawing;
 using System.Windows.Forms;
+using Ironring.Management.MMC;
 using Obrotro.CMI.CmiInterface;
+using Obrotro.PasswordManager.UI;
 
 namespace PasswordManagerConsoleHost
 {
@@ -56,6 +58,9 @@ namespace PasswordManagerConsoleHost
             m_tasksMenu = new ToolStripMenuItem("&Tasks");
             m_tasksMenu.Enabled = false;
             menu.Items.Add(m_tasksMenu);
+            ToolStripMenuItem helpMenu = new ToolStripMenuItem("&Help");
+            helpMenu.DropDownItems.Add("&About...", null, new EventHandler(OnAbout));
+            menu.Items.Add(helpMenu);
 
             StatusStrip statusStrip = new StatusStrip();
             m_status = new ToolStripStatusLabel();
@@ -109,6 +114,61 @@ namespace PasswordManagerConsoleHost
                 m_status.Text = text;
             }
         }
+
+        #region About
+
+        /// <summary>
+        /// Shows the About of the extension: the class of its assembly marked AboutSnapin for
+        /// MmcExtension gives the description and the large icon.
+        /// </summary>
+        private void OnAbout(object sender, EventArgs e)
+        {
+            foreach (Type type in typeof(MmcExtension).Assembly.GetTypes())
+            {
+                foreach (AboutSnapinAttribute attribute in type.GetCustomAttributes(typeof(AboutSnapinAttribute), false))
+                {
+                    if (attribute.SnapinType == typeof(MmcExtension))
+                    {
+                        ShowAbout((About)Activator.CreateInstance(type));
+                        return;
+                    }
+                }
+            }
+        }
+
+        private void ShowAbout(About about)
+        {
+            using (Form dialog = new Form())
+            {
+                dialog.Text = "About";
+                dialog.FormBorderStyle = FormBorderStyle.FixedDialog;
+                dialog.StartPosition = FormStartPosition.CenterParent;
+                dialog.MinimizeBox = false;
+                dialog.MaximizeBox = false;
+                dialog.ClientSize = new Size(400, 140);
+                PictureBox icon = new PictureBox();
+                icon.Location = new Point(12, 12);
+                icon.Size = new Size(32, 32);
+                icon.SizeMode = PictureBoxSizeMode.Zoom;
+                if (about.LargeImageIco != null)
+                {
+                    icon.Image = about.LargeImageIco.ToBitmap();
+                }
+                Label description = new Label();
+                description.Location = new Point(56, 12);
+                description.Size = new Size(332, 80);
+                description.Text = about.Description;
+                Button ok = new Button();
+                ok.Text = "OK";
+                ok.DialogResult = DialogResult.OK;
+                ok.Location = new Point(313, 105);
+                dialog.AcceptButton = ok;
+                dialog.Controls.AddRange(new Control[] { icon, description, ok });
+                dialog.ShowDialog(this);
+            }
+        }
+
+        #endregion
 
         #region Tree
 
