@@ -22,6 +22,7 @@ using Obrotro.PasswordManager.UI.DataObject;
 using Obrotro.PasswordManager.UI.Forms;
 using Obrotro.PasswordManager.UI.Forms.Configure;
 using Obrotro.PasswordManager.UI.Forms.PolicyWizard;
+using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.WinFormsControls.Forms;
 using Xunit;
 using Application = Obrotro.PasswordManager.Admin.Entities.Application;
@@ -262,6 +263,7 @@ namespace Tests
             CmiExtension.DataContainer.SynchronizationType.CentralStoreDetails = null;
             Assert.True(extension.RequiresDiscoveryConfiguration);
             ((SyncTypeConfig)extension.ConfigurationPages[0]).StoreFolder = folder;
+            ((SyncTypeConfig)extension.ConfigurationPages[0]).StoreType = SyncTypes.AD_Domain;
             extension.SaveDiscoveryConfiguration();
             MemoryStream state = new MemoryStream();
             Assert.True(m_extension.SavePersistentState(state));
@@ -274,6 +276,8 @@ namespace Tests
 
             Assert.False(((ICmiExtension2)restored).RequiresDiscoveryConfiguration);
             Assert.Equal(folder, CmiExtension.DataContainer.SynchronizationType.CentralStoreDetails);
+            Assert.Equal(SyncTypes.AD_Domain, CmiExtension.DataContainer.SynchronizationType.Type);
+            Assert.Equal("Active Directory domain", CmiExtension.DataContainer.SynchronizationType.CentralStoreType);
         }
 
         [Fact]
@@ -316,36 +320,116 @@ namespace Tests
             Assert.Equal(new string[] { "Intranet" }, applications.ToArray());
         }
 
+        /// <summary>
+        /// Runs Locate Deployment for the user of that account name; the deployment shown.
+        /// </summary>
+        private string Locate(ICmo folder, string account, DialogDriver driver)
+        {
+            string shown = null;
+            driver.When<LocateDeploymentForm>(delegate(LocateDeploymentForm f)
+            {
+                Then(f, delegate
+                {
+                    DialogDriver.Click(f, "buttonSelect");
+                    shown = f.Controls.Find("textBoxDeployment", true)[0].Text;
+                    DialogDriver.Click(f, "buttonClose");
+                });
+            });
+            driver.When<ObjectPickerForm>(delegate(ObjectPickerForm f)
+            {
+                ListView entries = (ListView)f.Controls.Find("listViewEntries", true)[0];
+                entries.FindItemWithText(account).Selected = true;
+                DialogDriver.Click(f, "buttonOK");
+            });
+            new TaskLocateDeployment().Activate(null, m_extension, Cmos(folder), PathOf(folder), this);
+            Assert.Null(m_failure);
+            Assert.Empty(driver.Unexpected);
+            return shown;
+        }
+
         [Fact]
         public void LocateDeploymentShowsTheDeploymentOfThePickedUser()
         {
             Seed();
-            Dictionary<string, CmoTreeNode> folders = Discover();
-            ICmo folder = folders["PM_DEPLOYMENTS"].Cmo;
-            string shown = null;
             using (DialogDriver driver = new DialogDriver())
             {
-                driver.When<LocateDeploymentForm>(delegate(LocateDeploymentForm f)
+                Assert.Equal("Sales", Locate(Discover()["PM_DEPLOYMENTS"].Cmo, "EXAMPLE\\alice", driver));
+                Assert.Empty(driver.Messages);
+            }
+        }
+
+        [Fact]
+        public void LocateDeploymentForAUserNoDeploymentCoversShowsDeploymentNotFound()
+        {
+            using (DialogDriver driver = new DialogDriver())
+            {
+                Assert.Equal("", Locate(Discover()["PM_DEPLOYMENTS"].Cmo, "EXAMPLE\\alice", driver));
+                Assert.Equal(LocalisedString.Load("PasswordManager_ErrorMessage_", "DeploymentNotFound"), Assert.Single(driver.Messages));
+            }
+        }
+
+        /// <summary>
+        /// In a directory store, two deployments on the groups of a user: the priority form lists
+        /// both, stores the order changed in it, and Locate Deployment follows that order.
+        /// </summary>
+        [Fact]
+        public void SetDeploymentPriorityReordersGroupDeploymentsAndLocateFollows()
+        {
+            CmiExtension.DataContainer.SynchronizationType.Type = SyncTypes.AD_Store;
+            File.AppendAllLines(Path.Combine(m_store.Folder, "directory.txt"), new string[]
+            {
+                "Group|example.com/Sales/Admins",
+                "User|example.com/Marketing/carol||example.com/Sales/Staff,example.com/Sales/Admins"
+            });
+            foreach (string group in new string[] { "Staff", "Admins" })
+            {
+                Deployment deployment = new Deployment();
+                deployment.Name = group;
+                deployment.GroupList.Add(new Group("EXAMPLE\\" + group, "example.com/Sales/" + group, null));
+                new DeploymentManager().CreateDeployment(ValueData.StoreInfo, deployment);
+            }
+            ICmo folder = Discover()["PM_DEPLOYMENTS"].Cmo;
+            int listed = 0;
+            using (DialogDriver driver = new DialogDriver())
+            {
+                Assert.Equal("Staff", Locate(folder, "EXAMPLE\\carol", driver));
+                driver.When<ConfigureDeploymentPriorityForm>(delegate(ConfigureDeploymentPriorityForm f)
                 {
-                    Then(f, delegate
-                    {
-                        DialogDriver.Click(f, "buttonSelect");
-                        shown = f.Controls.Find("textBoxDeployment", true)[0].Text;
-                        DialogDriver.Click(f, "buttonClose");
-                    });
-                });
-                driver.When<ObjectPickerForm>(delegate(ObjectPickerForm f)
-                {
-                    ListView entries = (ListView)f.Controls.Find("listViewEntries", true)[0];
-                    entries.Items[0].Selected = true;
+                    ListBox list = Find<ListBox>(f, "listBoxDeployments");
+                    listed = list.Items.Count;
+                    list.SelectedIndex = 1;
+                    DialogDriver.Click(f, "buttonMoveUp");
                     DialogDriver.Click(f, "buttonOK");
                 });
-                new TaskLocateDeployment().Activate(null, m_extension, Cmos(folder), PathOf(folder), this);
-                Assert.Null(m_failure);
+                new TaskSetDeploymentPriority().Activate(null, m_extension, Cmos(folder), PathOf(folder), this);
+                Assert.Equal(folder.GlobalObjectIdentifier, Assert.Single(m_rediscovered)[0]);
+                Assert.Equal("Admins", Locate(folder, "EXAMPLE\\carol", driver));
+                Assert.Empty(driver.Messages);
+            }
+            Assert.Equal(2, listed);
+        }
+
+        [Fact]
+        public void CopyDeploymentInADomainStoreGoesThroughTheDirectoryCopyForm()
+        {
+            CmiExtension.DataContainer.SynchronizationType.Type = SyncTypes.AD_Domain;
+            Seed();
+            Dictionary<string, CmoTreeNode> folders = Discover();
+            ICmo folder = folders["PM_DEPLOYMENTS"].Cmo;
+            ICmo sales = First(folders["PM_DEPLOYMENTS"]).Cmo;
+            using (DialogDriver driver = new DialogDriver())
+            {
+                driver.When<CopyADBasedDeploymentCmoForm>(delegate(CopyADBasedDeploymentCmoForm f)
+                {
+                    Find<TextBox>(f, "textBoxADLocation").Text = "example.com/Marketing";
+                    DialogDriver.Click(f, "btnOK");
+                });
+                new TaskCopyDeployment().Activate(null, m_extension, Cmos(sales), PathOf(folder, sales), this);
                 Assert.Empty(driver.Unexpected);
                 Assert.Empty(driver.Messages);
             }
-            Assert.Equal("Sales", shown);
+            Assert.Equal("example.com/Marketing", new DeploymentManager().ReadDeploymentByName(ValueData.StoreInfo, "Sales (1)", false).UniqueId);
+            Assert.Equal(folder.GlobalObjectIdentifier, Assert.Single(m_rediscovered)[0]);
         }
 
         [Fact]

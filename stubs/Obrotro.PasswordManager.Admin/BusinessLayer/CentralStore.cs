@@ -91,8 +91,9 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
         }
 
         /// <summary>
-        /// The directory's entries, one a line: type|path[|sid]. The type is a LocationType name,
-        /// the path runs from the root domain with '/' between parts, the SID is optional. Empty
+        /// The directory's entries, one a line: type|path[|sid[|groups]]. The type is a LocationType
+        /// name, the path runs from the root domain with '/' between parts, the SID is optional;
+        /// groups are the paths of the groups that a user belongs to, separated by commas. Empty
         /// lines and lines starting with '#' are skipped. A store without the file has an empty
         /// directory.
         /// </summary>
@@ -117,7 +118,16 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
                     throw new SPInvalidRefException(line);
                 }
                 LocationType type = (LocationType)Enum.Parse(typeof(LocationType), parts[0].Trim());
-                entries.Add(new Location(type, parts[1].Trim().Trim('/'), (parts.Length > 2) ? parts[2].Trim() : null));
+                Location entry = new Location(type, parts[1].Trim().Trim('/'), (parts.Length > 2 && parts[2].Trim().Length > 0) ? parts[2].Trim() : null);
+                if (parts.Length > 3)
+                {
+                    entry.MemberOf = parts[3].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    for (int i = 0; i < entry.MemberOf.Length; i++)
+                    {
+                        entry.MemberOf[i] = entry.MemberOf[i].Trim().Trim('/');
+                    }
+                }
+                entries.Add(entry);
             }
             return entries;
         }

@@ -83,12 +83,16 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
         }
 
         /// <summary>
-        /// The deployment that serves the user: the one at the nearest location above the user.
+        /// The deployment that serves the user: among the group deployments on the user's groups
+        /// (the directory file names them) the one first in priority order; else the one at the
+        /// nearest location above the user. SPDeploymentNotFoundException when none serves the user.
         /// </summary>
         public IDeployment ReadDeploymentByUser(IStorageReference store, IUserLocation user)
         {
             Deployment found = null;
-            string path = user.Location.PathName.ToLowerInvariant();
+            Deployment byGroup = null;
+            Location location = (Location)user.Location;
+            string path = location.PathName.ToLowerInvariant();
             foreach (Deployment deployment in CentralStore.Read<DeploymentList>(store, Kind))
             {
                 if (deployment.UniqueId != null && path.StartsWith(deployment.UniqueId.ToLowerInvariant() + "/")
@@ -96,10 +100,21 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
                 {
                     found = deployment;
                 }
+                foreach (IGroup group in deployment.GroupList)
+                {
+                    if (location.IsMemberOf(group.UniqueId) && (byGroup == null || deployment.Priority < byGroup.Priority))
+                    {
+                        byGroup = deployment;
+                    }
+                }
+            }
+            if (byGroup != null)
+            {
+                return byGroup;
             }
             if (found == null)
             {
-                throw new EntityNotFoundException(Kind, user.FqdnName);
+                throw new SPDeploymentNotFoundException(user.FqdnName);
             }
             return found;
         }
@@ -129,6 +144,7 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
                 throw new EntityAlreadyExistsException(Kind, deployment.Name);
             }
             CheckFree(deployments, (Deployment)deployment);
+            SetPriority(deployments, (Deployment)deployment);
             deployments.Add((Deployment)deployment);
             CentralStore.Write(store, Kind, deployments);
             return ReadDeploymentByGuid(store, deployment.Guid, false);
@@ -168,6 +184,7 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
         {
             DeploymentList deployments = CentralStore.Read<DeploymentList>(store, Kind);
             CheckFree(deployments, copy);
+            SetPriority(deployments, copy);
             deployments.Add(copy);
             CentralStore.Write(store, Kind, deployments);
             new ApplicationGroupManager().CopyApplicationGroups(store, source.Guid, copy.Guid);
@@ -265,6 +282,25 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
                 throw new EntityNotFoundException(Kind, deployment.Name);
             }
             return index;
+        }
+
+        /// <summary>
+        /// A new group deployment comes last in priority order (1 is first).
+        /// </summary>
+        private static void SetPriority(DeploymentList deployments, Deployment deployment)
+        {
+            if (!deployment.IsGroupDeployment)
+            {
+                return;
+            }
+            deployment.Priority = 1;
+            foreach (Deployment other in deployments)
+            {
+                if (other.IsGroupDeployment && other.Priority >= deployment.Priority)
+                {
+                    deployment.Priority = other.Priority + 1;
+                }
+            }
         }
 
         /// <summary>

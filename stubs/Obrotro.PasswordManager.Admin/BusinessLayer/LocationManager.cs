@@ -75,7 +75,8 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
         }
 
         /// <summary>
-        /// The entries directly under the path; users only when showUsers.
+        /// The entries directly under the path (under a group, its members too); users only when
+        /// showUsers.
         /// </summary>
         public ILocationList ReadChildLocations(IStorageReference store, string pathName, bool shallow, bool showUsers)
         {
@@ -96,7 +97,7 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
             foreach (Location location in CentralStore.ReadDirectory(store))
             {
                 string itsParent = location.ParentPathName;
-                bool under = (parent == null) ? itsParent == null : (itsParent != null && CentralStore.SameName(itsParent, parent));
+                bool under = (parent == null) ? itsParent == null : ((itsParent != null && CentralStore.SameName(itsParent, parent)) || location.IsMemberOf(parent));
                 if (under && (withUsers || location.Type != LocationType.User))
                 {
                     children.Add(location);

@@ -37,6 +37,7 @@ namespace Obrotro.PasswordManager.Admin.Entities
         private string m_uniqueId;
         private string m_pathName;
         private string m_sid;
+        private string[] m_memberOf = new string[0];
         private LocationType m_type = LocationType.Container;
 
         /// <summary>
@@ -60,6 +61,26 @@ namespace Obrotro.PasswordManager.Admin.Entities
         public string PathName { get { return m_pathName; } set { m_pathName = value; } }
         public LocationType Type { get { return m_type; } set { m_type = value; } }
         public string Sid { get { return m_sid; } set { m_sid = value; } }
+
+        /// <summary>
+        /// The paths of the groups that this entry (a user) belongs to.
+        /// </summary>
+        public string[] MemberOf { get { return m_memberOf; } set { m_memberOf = (value != null) ? value : new string[0]; } }
+
+        /// <summary>
+        /// True when the entry belongs to the group of that path (in any case).
+        /// </summary>
+        public bool IsMemberOf(string groupPath)
+        {
+            foreach (string group in m_memberOf)
+            {
+                if (string.Compare(group, groupPath, StringComparison.OrdinalIgnoreCase) == 0)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
 
         /// <summary>
         /// The path of the entry that holds this one; null for a root.
