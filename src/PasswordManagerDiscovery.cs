@@ -206,8 +206,7 @@ namespace Obrotro.PasswordManager.UI
                     DiscoverDeploymentFolder();
                     break;
 
-                // A single deployment goes straight to the discovery callback and is not stored in
-                // m_cmoTrees.
+                // A single deployment replaces its node in the cached deployment folder of m_cmoTrees.
                 case "PM_DEPLOYMENT":
                     DiscoverDeploymentByGuid(guid);
                     break;
@@ -318,8 +317,16 @@ namespace Obrotro.PasswordManager.UI
 
                     // Get Application groups of each deployment
                     DiscoverAllApplicationGroups(deploymentNode, deployment);
-                    // Sent directly, so the tree dictionary delivered at the end does not contain
-                    // it.
+                    // The cached deployment folder takes the new node in place of the old one, so
+                    // the extension's lookups see the deployment's current application groups.
+                    CmoTreeNode deploymentFolder = (CmoTreeNode)m_cmoTrees[Localisation.LocalisedString.Load("PasswordManager_NodeName_", "DeploymentFolder")];
+                    for (int i = 0; null != deploymentFolder && i < deploymentFolder.Children.Count; i++)
+                    {
+                        if (deploymentFolder.Children[i].Cmo.GlobalObjectIdentifier == deploymentCmo.GlobalObjectIdentifier)
+                        {
+                            deploymentFolder.Children[i] = deploymentNode;
+                        }
+                    }
                     m_discoCallback(deploymentNode, null, out m_abortRequested);
                 }
             }

@@ -403,6 +403,50 @@ namespace Tests
         }
 
         [Fact]
+        public void ContentOfAGroupMadeInTheSameSessionListsItsPolicyAndApplications()
+        {
+            Seed();
+            Application ledger = new Application();
+            ledger.Name = "Ledger";
+            new ApplicationManager().CreateApplication(ValueData.StoreInfo, ledger);
+            Dictionary<string, CmoTreeNode> folders = Discover();
+            ICmo sales = First(folders["PM_DEPLOYMENTS"]).Cmo;
+            using (DialogDriver driver = new DialogDriver())
+            {
+                driver.When<EditApplicationGroupForm>(delegate(EditApplicationGroupForm f)
+                {
+                    Then(f, delegate
+                    {
+                        f.Controls.Find("textBoxName", true)[0].Text = "Counter";
+                        ((ListView)f.Controls.Find("listViewAvailableApplications", true)[0]).Items[0].Selected = true;
+                        DialogDriver.Click(f, "buttonAdd");
+                        DialogDriver.Click(f, "buttonOK");
+                    });
+                });
+                new TaskNewApplicationGroup().Activate(null, m_extension, Cmos(sales), PathOf(folders["PM_DEPLOYMENTS"].Cmo, sales), this);
+                Assert.Null(m_failure);
+                Assert.Empty(driver.Unexpected);
+            }
+
+            // The host rediscovers the deployment and shows the node it gets back.
+            CmoTreeNode deployment = null;
+            m_discovered.Reset();
+            Assert.True(m_extension.StartLocalDiscovery(delegate(int a, int b, out bool abort) { abort = false; },
+                delegate(CmoTreeNode tree, ICmo parent, out bool abort) { deployment = tree; abort = false; },
+                delegate(int count, bool aborted) { m_discovered.Set(); }, m_rediscovered[0]));
+            Assert.True(m_discovered.WaitOne(20000));
+            ICmo counter = First(deployment).Cmo;
+            Assert.Equal("Counter", counter.Name);
+            using (DialogDriver driver = new DialogDriver().When<Form>(delegate(Form pane) { }))
+            using (Form pane = Show(new TaskViewGroupContent().CreateViewControl(m_extension, Cmos(counter))))
+            {
+                Assert.Equal("Default Policy", ((ListViewItem)Assert.Single(Find<ListView>(pane, "listViewPolicy").Items)).Text);
+                Assert.Equal("Ledger", ((ListViewItem)Assert.Single(Find<ListView>(pane, "listViewApplications").Items)).Text);
+                Assert.Empty(driver.Messages);
+            }
+        }
+
+        [Fact]
         public void PolicyPropertiesShowTheStoredPolicy()
         {
             Dictionary<string, CmoTreeNode> folders = Discover();
