@@ -150,9 +150,14 @@ namespace Obrotro.PasswordManager.Admin.CommonControls
             m_upDown.Enabled = m_checkBox.Checked && Enabled;
         }
 
-        protected override void OnResize(EventArgs e)
+        /// <summary>
+        /// Places the parts on layout, not on resize: a dialog that scales its controls (its
+        /// AutoScaleBaseSize) resizes this control before it scales the parts, and a number box
+        /// placed on resize was then moved past the control's right edge.
+        /// </summary>
+        protected override void OnLayout(LayoutEventArgs e)
         {
-            base.OnResize(e);
+            base.OnLayout(e);
             LayoutParts();
         }
 

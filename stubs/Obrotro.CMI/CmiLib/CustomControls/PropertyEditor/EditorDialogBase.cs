@@ -90,6 +90,9 @@ namespace Obrotro.CMI.CmiLib.CustomControls.PropertyEditor
         /// </summary>
         protected void FitPageArea(Control pageArea, System.Collections.Generic.IEnumerable<PageBase> pages)
         {
+            // The page area is measured as docked in the client size that the dialog has now;
+            // measured before that layout, the dialog grew past the screen.
+            PerformLayout();
             Size wanted = PageAreaFor(m_editorSize);
             foreach (PageBase page in pages)
             {
