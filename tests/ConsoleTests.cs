@@ -24,6 +24,7 @@ using Obrotro.PasswordManager.UI.Forms.Configure;
 using Obrotro.PasswordManager.UI.Forms.PolicyWizard;
 using Obrotro.PasswordManager.UI.Localisation;
 using Obrotro.WinFormsControls.Forms;
+using PasswordManagerConsoleHost;
 using Xunit;
 using Application = Obrotro.PasswordManager.Admin.Entities.Application;
 using TaskViewGroupContent = Obrotro.PasswordManager.UI.CmoTypes.ApplicationGroup.TaskViewContent;
@@ -97,6 +98,41 @@ namespace Tests
                 }
             }
             return folders;
+        }
+
+        /// <summary>
+        /// Runs the discovery of that path, as the console does when a task asks for it, and
+        /// gives the tree discovered.
+        /// </summary>
+        private CmoTreeNode Rediscover(StringCollection path)
+        {
+            CmoTreeNode found = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            Assert.True(m_extension.StartLocalDiscovery(delegate(int a, int b, out bool abort) { abort = false; },
+                delegate(CmoTreeNode tree, ICmo parent, out bool abort) { abort = false; found = tree; },
+                delegate(int count, bool aborted) { done.Set(); }, path));
+            Assert.True(done.WaitOne(20000));
+            return found;
+        }
+
+        /// <summary>
+        /// Two deployments on directory groups, Staff then Admins.
+        /// </summary>
+        private void CreateGroupDeployments()
+        {
+            CmiExtension.DataContainer.SynchronizationType.Type = SyncTypes.AD_Store;
+            File.AppendAllLines(Path.Combine(m_store.Folder, "directory.txt"), new string[]
+            {
+                "Group|example.com/Sales/Admins",
+                "User|example.com/Marketing/carol||example.com/Sales/Staff,example.com/Sales/Admins"
+            });
+            foreach (string group in new string[] { "Staff", "Admins" })
+            {
+                Deployment deployment = new Deployment();
+                deployment.Name = group;
+                deployment.GroupList.Add(new Group("EXAMPLE\\" + group, "example.com/Sales/" + group, null));
+                new DeploymentManager().CreateDeployment(ValueData.StoreInfo, deployment);
+            }
         }
 
         private static List<string> Names(CmoTreeNode node)
@@ -370,24 +406,13 @@ namespace Tests
 
         /// <summary>
         /// In a directory store, two deployments on the groups of a user: the priority form lists
-        /// both, stores the order changed in it, and Locate Deployment follows that order.
+        /// both, stores the order changed in it, the rediscovered folder lists them in that order,
+        /// and Locate Deployment follows it.
         /// </summary>
         [Fact]
         public void SetDeploymentPriorityReordersGroupDeploymentsAndLocateFollows()
         {
-            CmiExtension.DataContainer.SynchronizationType.Type = SyncTypes.AD_Store;
-            File.AppendAllLines(Path.Combine(m_store.Folder, "directory.txt"), new string[]
-            {
-                "Group|example.com/Sales/Admins",
-                "User|example.com/Marketing/carol||example.com/Sales/Staff,example.com/Sales/Admins"
-            });
-            foreach (string group in new string[] { "Staff", "Admins" })
-            {
-                Deployment deployment = new Deployment();
-                deployment.Name = group;
-                deployment.GroupList.Add(new Group("EXAMPLE\\" + group, "example.com/Sales/" + group, null));
-                new DeploymentManager().CreateDeployment(ValueData.StoreInfo, deployment);
-            }
+            CreateGroupDeployments();
             ICmo folder = Discover()["PM_DEPLOYMENTS"].Cmo;
             int listed = 0;
             using (DialogDriver driver = new DialogDriver())
@@ -403,10 +428,43 @@ namespace Tests
                 });
                 new TaskSetDeploymentPriority().Activate(null, m_extension, Cmos(folder), PathOf(folder), this);
                 Assert.Equal(folder.GlobalObjectIdentifier, Assert.Single(m_rediscovered)[0]);
+                Assert.Equal(new string[] { "Admins", "Staff" }, Names(Rediscover(m_rediscovered[0])).ToArray());
                 Assert.Equal("Admins", Locate(folder, "EXAMPLE\\carol", driver));
                 Assert.Empty(driver.Messages);
             }
             Assert.Equal(2, listed);
+        }
+
+        /// <summary>
+        /// The console's detail list of the deployments folder: the columns that the deployments
+        /// mark, headed by the extension's texts, with how each is assigned and its priority.
+        /// </summary>
+        [Fact]
+        public void DetailListOfTheDeploymentsShowsAssignedByAndPriority()
+        {
+            Seed();
+            CreateGroupDeployments();
+            List<ICmo> deployments = new List<ICmo>();
+            foreach (CmoTreeNode node in Discover()["PM_DEPLOYMENTS"].Children)
+            {
+                deployments.Add(node.Cmo);
+            }
+
+            ListView list = MainForm.NewDetailList(m_extension, deployments);
+
+            List<string> headers = new List<string>();
+            foreach (ColumnHeader column in list.Columns)
+            {
+                headers.Add(column.Text);
+            }
+            Assert.Equal(new string[] { "Name", "Description", "Assigned By", "Priority" }, headers.ToArray());
+            Assert.Equal(90, list.Columns[3].Width);
+            List<string> rows = new List<string>();
+            foreach (ListViewItem row in list.Items)
+            {
+                rows.Add(row.Text + "|" + row.SubItems[2].Text + "|" + row.SubItems[3].Text);
+            }
+            Assert.Equal(new string[] { "Sales|Hierarchy|Not applicable", "Staff|Group|1", "Admins|Group|2" }, rows.ToArray());
         }
 
         [Fact]

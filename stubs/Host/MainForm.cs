@@ -1,9 +1,10 @@
 // The console host stand-in's main window: the extension's tree on the left, the selected node's
-// tasks in a menu, the view of a view task on the right.
+// tasks in a menu, its detail list or the view of a view task on the right.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Ironring.Management.MMC;
 using Obrotro.CMI.CmiInterface;
@@ -29,6 +30,7 @@ namespace PasswordManagerConsoleHost
         private ToolStripMenuItem m_tasksMenu;
         private ToolStripStatusLabel m_status;
         private SplitContainer m_split;
+        private TreeNode m_detailsOf;
 
         #endregion
 
@@ -221,6 +223,7 @@ namespace PasswordManagerConsoleHost
             {
                 m_tree.SelectedNode = reselect;
             }
+            RefreshDetails();
         }
 
         /// <summary>
@@ -232,6 +235,7 @@ namespace PasswordManagerConsoleHost
             {
                 node.Text = cmo.Name;
             }
+            RefreshDetails();
         }
 
         /// <summary>
@@ -318,10 +322,11 @@ namespace PasswordManagerConsoleHost
         #region Tasks
 
         /// <summary>
-        /// Lists the selected node's tasks, highest priority first.
+        /// Lists the selected node's tasks, highest priority first, and shows its detail list.
         /// </summary>
         private void OnAfterSelect(object sender, TreeViewEventArgs e)
         {
+            ShowDetails(e.Node);
             m_tasksMenu.DropDownItems.Clear();
             ICmo cmo = (ICmo)e.Node.Tag;
             ArrayList tasks = new ArrayList();
@@ -399,8 +404,9 @@ namespace PasswordManagerConsoleHost
             }
         }
 
-        private void ShowView(UserControl view)
+        private void ShowView(Control view)
         {
+            m_detailsOf = null;
             Control[] old = new Control[m_viewPane.Controls.Count];
             m_viewPane.Controls.CopyTo(old, 0);
             m_viewPane.Controls.Clear();
@@ -424,6 +430,109 @@ namespace PasswordManagerConsoleHost
             {
                 return ((ICmiTask)y).TaskPriority.CompareTo(((ICmiTask)x).TaskPriority);
             }
+        }
+
+        #endregion
+
+        #region Detail list
+
+        /// <summary>
+        /// Shows the detail list of the node's children in the right pane.
+        /// </summary>
+        private void ShowDetails(TreeNode node)
+        {
+            if (m_host.Extension == null)
+            {
+                return;
+            }
+            ArrayList cmos = new ArrayList();
+            foreach (TreeNode child in node.Nodes)
+            {
+                cmos.Add(child.Tag);
+            }
+            ShowView(NewDetailList(m_host.Extension, cmos));
+            m_detailsOf = node;
+        }
+
+        /// <summary>
+        /// Shows the selected node's detail list again, when it is the one shown.
+        /// </summary>
+        private void RefreshDetails()
+        {
+            if (m_detailsOf != null && m_detailsOf == m_tree.SelectedNode)
+            {
+                ShowDetails(m_detailsOf);
+            }
+        }
+
+        /// <summary>
+        /// The detail list of objects: a row each, with the columns that the first one's properties
+        /// mark (CmiDetailColumn) in their order and width, each header the text that the extension
+        /// gives for its id. An object of another type fills each column with its own property of
+        /// the same order.
+        /// </summary>
+        internal static ListView NewDetailList(ICmiExtension extension, IList cmos)
+        {
+            ListView list = new ListView();
+            list.View = View.Details;
+            list.FullRowSelect = true;
+            SortedList columns = null;
+            foreach (ICmo cmo in cmos)
+            {
+                SortedList marked = MarkedProperties(cmo);
+                if (columns == null)
+                {
+                    columns = marked;
+                    foreach (PropertyInfo property in columns.Values)
+                    {
+                        CmiDetailColumnAttribute column = Column(property);
+                        list.Columns.Add(extension.GetLocalisedStringForID(column.LocalisedNameId), column.Width);
+                    }
+                }
+                ListViewItem row = null;
+                foreach (int order in columns.Keys)
+                {
+                    PropertyInfo property = (PropertyInfo)marked[order];
+                    object value = (property == null) ? null : property.GetValue(cmo, null);
+                    string text = (value == null) ? "" : value.ToString();
+                    if (row == null)
+                    {
+                        row = new ListViewItem(text);
+                    }
+                    else
+                    {
+                        row.SubItems.Add(text);
+                    }
+                }
+                if (row != null)
+                {
+                    list.Items.Add(row);
+                }
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// The object's properties marked as detail columns, by their order.
+        /// </summary>
+        private static SortedList MarkedProperties(ICmo cmo)
+        {
+            SortedList marked = new SortedList();
+            foreach (PropertyInfo property in cmo.GetType().GetProperties())
+            {
+                CmiDetailColumnAttribute column = Column(property);
+                if (column != null)
+                {
+                    marked[column.Order] = property;
+                }
+            }
+            return marked;
+        }
+
+        private static CmiDetailColumnAttribute Column(PropertyInfo property)
+        {
+            object[] attributes = property.GetCustomAttributes(typeof(CmiDetailColumnAttribute), true);
+            return (attributes.Length == 0) ? null : (CmiDetailColumnAttribute)attributes[0];
         }
 
         #endregion

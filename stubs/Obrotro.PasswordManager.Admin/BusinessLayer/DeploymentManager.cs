@@ -33,9 +33,24 @@ namespace Obrotro.PasswordManager.Admin.BusinessLayer
         {
         }
 
+        /// <summary>
+        /// The deployments in the order written, but for the group deployments, which take the
+        /// places that group deployments hold in priority order.
+        /// </summary>
         public IDeploymentList ReadAllDeployments(IStorageReference store, bool shallow, bool catchErrors)
         {
-            return CentralStore.Read<DeploymentList>(store, Kind);
+            DeploymentList deployments = CentralStore.Read<DeploymentList>(store, Kind);
+            List<Deployment> groups = deployments.FindAll(delegate(Deployment d) { return d.IsGroupDeployment; });
+            groups.Sort(delegate(Deployment x, Deployment y) { return x.Priority.CompareTo(y.Priority); });
+            int next = 0;
+            for (int i = 0; i < deployments.Count; i++)
+            {
+                if (deployments[i].IsGroupDeployment)
+                {
+                    deployments[i] = groups[next++];
+                }
+            }
+            return deployments;
         }
 
         public IDeploymentList ReadAllDeployments(IStorageReference store, bool shallow)
