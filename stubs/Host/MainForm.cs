@@ -223,7 +223,10 @@ namespace PasswordManagerConsoleHost
             {
                 m_tree.SelectedNode = reselect;
             }
-            RefreshDetails();
+            else
+            {
+                RefreshDetails();
+            }
         }
 
         /// <summary>
