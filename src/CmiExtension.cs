@@ -99,6 +99,10 @@ namespace Obrotro.PasswordManager.UI
                     break;
 
             }
+            if (topNode == null)
+            {
+                return cmoList;
+            }
             foreach (CmoTreeNode node in topNode.Children)
             {
                 cmoList.Add(node.Cmo);
