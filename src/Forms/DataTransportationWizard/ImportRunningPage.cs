@@ -248,14 +248,16 @@ namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard
 				this.dataStore = manager.DeserializeFromFile(fileName);
 
 				//update progress bar
-				if (dataStore.ApplicationList != null) this.progressBar1.Maximum += dataStore.ApplicationList.Count;
+				int maximum = 0;
+				if (dataStore.ApplicationList != null) maximum += dataStore.ApplicationList.Count;
 				// The designer sets Maximum to 0, and each item later steps the bar by 1. For
 				// example, 3 applications, 2 policies and 4 questions give a Maximum of 9. Null
 				// lists add nothing.
-				if (dataStore.ApplicationTemplateList != null) this.progressBar1.Maximum += dataStore.ApplicationTemplateList.Count;
-				if (dataStore.PolicyList != null) this.progressBar1.Maximum += dataStore.PolicyList.Count;
-				if (dataStore.QBA2Questions != null) this.progressBar1.Maximum += dataStore.QBA2Questions.Count;
-				if (dataStore.QBA2QuestionGroups != null) this.progressBar1.Maximum += dataStore.QBA2QuestionGroups.Count;
+				if (dataStore.ApplicationTemplateList != null) maximum += dataStore.ApplicationTemplateList.Count;
+				if (dataStore.PolicyList != null) maximum += dataStore.PolicyList.Count;
+				if (dataStore.QBA2Questions != null) maximum += dataStore.QBA2Questions.Count;
+				if (dataStore.QBA2QuestionGroups != null) maximum += dataStore.QBA2QuestionGroups.Count;
+				this.Invoke(new MethodInvoker(delegate { this.progressBar1.Maximum += maximum; }));
 
 				// Items are imported in this order: applications, templates, policies, then
 				// security questions and groups. The summary arguments below use a different
