@@ -57,7 +57,9 @@ namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard
         private void InitializeBackgoundWorker()
         {
             backgroundWorker1.DoWork += new DoWorkEventHandler(backgroundWorker1_DoWork);
+            backgroundWorker1.RunWorkerCompleted += new RunWorkerCompletedEventHandler(backgroundWorker1_RunWorkerCompleted);
             // Loading starts as soon as the page is constructed, before it is first shown.
+            customListViewApps.Cursor = Cursors.WaitCursor;
             backgroundWorker1.RunWorkerAsync();
         }
 
@@ -66,13 +68,22 @@ namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard
         /// </summary>
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
+            IApplicationManager appMgr = new ApplicationManager();
+            // A null list is treated like an empty one: nothing is added and the no-items text
+            // is shown.
+            e.Result = appMgr.ReadAllApplications(ValueData.StoreInfo,false);
+        }
+
+        private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
             try
             {
-                customListViewApps.Cursor = Cursors.WaitCursor;
-                IApplicationManager appMgr = new ApplicationManager();
-                // A null list is treated like an empty one: nothing is added and the no-items text
-                // is shown.
-                IApplicationList appList = appMgr.ReadAllApplications(ValueData.StoreInfo,false);
+                if (e.Error != null)
+                {
+                    Helper.ProcessGeneralException(e.Error);
+                    return;
+                }
+                IApplicationList appList = (IApplicationList)e.Result;
                 if (appList != null)
                 {
                     this.customListViewApps.BeginUpdate();
