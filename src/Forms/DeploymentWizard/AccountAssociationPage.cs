@@ -76,6 +76,7 @@ namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
 			this.cbAllowAssociation.Checked = deployment.AllowAssociation;
 
 			this.cbProvideDefSvcAddr.Checked = deployment.ProvideDefSvcAddr;
+			this.serviceLocationControl1.Enabled = cbProvideDefSvcAddr.Checked;
 			this.serviceLocationControl1.IsFromWizard = deployment.IsFromWizard;
 			this.serviceLocationControl1.ServiceLocation = deployment.AcctAssocServiceAndPort;
 			// This is set after ProvideDefSvcAddr because that handler clears this box when the
@@ -83,6 +84,7 @@ namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
 			this.cbAllowEditSvcAddr.Checked = deployment.AllowEditSvcAddr;
 
 			this.cbProvideDefDomain.Checked = deployment.ProvideDefDomain;
+			this.tbDomain.Enabled = this.labelDomain.Enabled = cbProvideDefDomain.Checked;
 			this.tbDomain.Text = deployment.AcctAssocDomain;
 			// As with the service address, this follows ProvideDefDomain so that the handler's
 			// reset is overwritten by the stored value.
