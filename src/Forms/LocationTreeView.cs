@@ -430,8 +430,10 @@ namespace Obrotro.PasswordManager.UI.Forms
             // recurse thru child nodes
             if (parentNode.Nodes != null)
             {
-                foreach (LocationTreeNode node in parentNode.Nodes)
+                foreach (TreeNode child in parentNode.Nodes)
                 {
+                    LocationTreeNode node = child as LocationTreeNode;
+                    if (node == null) continue;
                     result = GetDomainNode(node);
                     if (result) break;
                 }
