@@ -301,7 +301,7 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
 
             try
             {
-                fs = new FileStream(filename, FileMode.Open);
+                fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 
                 //Create the XmlReader object.
                 XmlReaderSettings settings = new XmlReaderSettings();
