@@ -375,8 +375,15 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
         private void Finish(IAsyncResult ar)
         {
             // EndInvoke completes the BeginInvoke call from ProcessRequests. It rethrows any
-            // exception that escaped RunProvision, in which case ProcessFinish is not reached.
-            this.m_handler.EndInvoke(ar);
+            // exception that escaped RunProvision, which is logged before ProcessFinish runs.
+            try
+            {
+                this.m_handler.EndInvoke(ar);
+            }
+            catch (Exception exp)
+            {
+                Log.Error(exp);
+            }
             ProcessFinish();
         }
 
