@@ -348,6 +348,7 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
                 //
                 // Update the question group
                 //
+                _groupChanged = true;
                 if (UpdateQuestionGroup() == false)
                 {
                     e.Cancel = true;
@@ -376,6 +377,17 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
                     e.Cancel = true;
                 }
             }
+            else if (_groupChanged && null != _originalQuestions)
+            {
+                // Closing without OK puts back the values the group had when the dialog opened.
+                QuestionGroup.Clear();
+                foreach (IQBA2Question question in _originalQuestions)
+                {
+                    QuestionGroup.Add(question);
+                }
+                QuestionGroup.MustAnswerCount = _originalAnswerCount;
+                QuestionGroup.Name = _originalName;
+            }
         }
 
         /// <summary>
@@ -394,6 +406,16 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
             if (null != QuestionGroup)
             {
                 GroupName = QuestionGroup.Name;
+                _originalName = QuestionGroup.Name;
+                _originalAnswerCount = QuestionGroup.MustAnswerCount;
+                _originalQuestions = new ArrayList();
+                foreach (IQBA2Question question in QBA2Config.Questions)
+                {
+                    if (QuestionGroup.Contains(question))
+                    {
+                        _originalQuestions.Add(question);
+                    }
+                }
                 // This is written before Load narrows numAnswerCount's range to the list size,
                 // while the designer maximum of 99999 still applies.
                 AnswerCount = QuestionGroup.MustAnswerCount;
@@ -843,6 +865,12 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
 
         /// The question group that we are working with.
         private IQBA2QuestionGroup _questionGroup;
+
+        /// Values of an existing group when the dialog opened.
+        private string _originalName;
+        private int _originalAnswerCount;
+        private ArrayList _originalQuestions = null;
+        private bool _groupChanged = false;
         #endregion
     }
 }
