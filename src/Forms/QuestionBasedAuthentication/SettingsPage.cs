@@ -346,8 +346,13 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
                     QBA2Config.IsChanged = true;
                 }
                 // The stored value is a four-digit code, not the display text shown in the list.
-                // This line runs on every non-cancel navigation.
-                QBA2Config.Questionnaire.DefaultLanguage = MSAuthLangHelper.DispStringToFourDigitCode(DefaultLanguage);
+                // IsChanged is raised only when the code differs from the stored value.
+                string languageCode = MSAuthLangHelper.DispStringToFourDigitCode(DefaultLanguage);
+                if (QBA2Config.Questionnaire.DefaultLanguage != languageCode)
+                {
+                    QBA2Config.Questionnaire.DefaultLanguage = languageCode;
+                    QBA2Config.IsChanged = true;
+                }
             }
 
             return true;
