@@ -136,13 +136,13 @@ namespace Obrotro.PasswordManager.UI
                 DiscoverDeploymentFolder();
 
                 // applications
-                DiscoverApplicationFolder();
+                if (!m_abortRequested) DiscoverApplicationFolder();
 
                 // policies
-                DiscoverPolicyFolder();
+                if (!m_abortRequested) DiscoverPolicyFolder();
 
                 //Question Based Authentication cmo.
-                DiscoverIdentityVerificationFolder();
+                if (!m_abortRequested) DiscoverIdentityVerificationFolder();
 
                 // Runs after the trees are built. An outdated store only produces a warning; the
                 // discovered trees are still delivered.
@@ -227,9 +227,11 @@ namespace Obrotro.PasswordManager.UI
         private void UpdateCmoTrees(CmoTreeNode treeNode)
         {
             // Keyed by cmo name, so a second tree with the same name replaces the first. Each
-            // callback overwrites m_abortRequested.
+            // callback can set m_abortRequested.
             m_cmoTrees[treeNode.Cmo.Name] = treeNode;
-            m_discoCallback(treeNode, null, out m_abortRequested);
+            bool abort;
+            m_discoCallback(treeNode, null, out abort);
+            m_abortRequested |= abort;
         }
 
         /// <summary>
@@ -285,9 +287,11 @@ namespace Obrotro.PasswordManager.UI
 
                     // Update progress
                     m_discoProCallback(m_numberObjectsDiscovered, m_numberObjectsDiscovered, out m_abortRequested);
+                    if (m_abortRequested) break;
 
                     // Get Application groups of each deployment
                     DiscoverAllApplicationGroups(deploymentNode, deployment);
+                    if (m_abortRequested) break;
                 }
             }
             catch (Exception generalException)
@@ -374,6 +378,7 @@ namespace Obrotro.PasswordManager.UI
 
                         // Update progress
                         m_discoProCallback(m_numberObjectsDiscovered, m_numberObjectsDiscovered, out m_abortRequested);
+                        if (m_abortRequested) break;
                     }
 
                     // Sorted once, after all groups are added.
@@ -419,6 +424,7 @@ namespace Obrotro.PasswordManager.UI
 
                     // Update the progress.
                     m_discoProCallback(m_numberObjectsDiscovered, m_numberObjectsDiscovered, out m_abortRequested);
+                    if (m_abortRequested) break;
                 }
 
                 policyFolder.SortChildren();
@@ -492,6 +498,7 @@ namespace Obrotro.PasswordManager.UI
 
                     // Applications are not sorted, so they keep store order.
                     m_discoProCallback(m_numberObjectsDiscovered, m_numberObjectsDiscovered, out m_abortRequested);
+                    if (m_abortRequested) break;
 
                 } // foreach(Application...					
             }
@@ -593,6 +600,7 @@ namespace Obrotro.PasswordManager.UI
             // Reset on each run, so the same instance can be run again. m_cmoTrees is not cleared,
             // so its earlier entries remain.
             m_numberObjectsDiscovered = 0;
+            m_abortRequested = false;
 
             // if path is null, the entire store needs to be discovered
             if (null == m_path)
