@@ -311,6 +311,21 @@ namespace Tests
         }
 
         [Fact]
+        public void FileThatAnotherProgramReadsIsPreviewed()
+        {
+            IApplication mail = NewApplication("Mail", FieldFunctionValues.UserId, FieldFunctionValues.Password);
+            string file = ProvisioningFile(Add(c_alice, mail, "<userID>alice1</userID><password>Secret-1</password>"));
+            bool passed;
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (DialogDriver driver = new DialogDriver())
+            {
+                driver.Answers.Enqueue(CtxButton.Yes);
+                RunImport(driver, file, false, out passed);
+            }
+            Assert.True(passed);
+        }
+
+        [Fact]
         public void ResetClearsTheUsersData()
         {
             UserDataManager userData = new UserDataManager();
