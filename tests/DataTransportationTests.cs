@@ -14,7 +14,7 @@ using Application = Obrotro.PasswordManager.Admin.Entities.Application;
 namespace Tests
 {
     /// <summary>
-    /// Issue 8: the export and import wizards, driven page by page, over stores in temporary
+    /// The export and import wizards, driven page by page, over stores in temporary
     /// folders.
     /// </summary>
     [Collection("Store")]

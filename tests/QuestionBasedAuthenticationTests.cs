@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 7: the question-based authentication dialog, its pages and forms, over a store in a
+    /// The question-based authentication dialog, its pages and forms, over a store in a
     /// temporary folder.
     /// </summary>
     [Collection("Store")]
