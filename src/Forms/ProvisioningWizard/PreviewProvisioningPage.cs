@@ -424,7 +424,7 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
             nsmgr.AddNamespace("ctxs", nsProvisionImport);
 
             int count = 0;
-            XmlElement root = (XmlElement)document.DocumentElement;
+            XmlElement root = document.DocumentElement;
             count = root.SelectNodes("//ctxs:list-credentials", nsmgr).Count;
             AddOperationCounts(list, count, "ListOperations");
 

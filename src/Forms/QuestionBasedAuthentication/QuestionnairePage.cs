@@ -177,7 +177,7 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
             // the block ends up at 3 and 4. This needs a selection with a row after it, and only
             // the button's Enabled state guards that.
             ListView.SelectedIndexCollection selectedIndices = this.lvSecurityQuestions.SelectedIndices;
-            int lastIndex = (int)selectedIndices[selectedIndices.Count - 1];
+            int lastIndex = selectedIndices[selectedIndices.Count - 1];
 
             IQBA2SimpleQuestionGroup temp = this.QBA2Config.Questionnaire[lastIndex + 1];
             // The flag is read before the entry leaves the collection and written back after it is
@@ -212,7 +212,7 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
             // rows 2 and 3 selected, entry 1 is removed and inserted at 3, so the block ends up at
             // 1 and 2.
             ListView.SelectedIndexCollection selectedIndices = this.lvSecurityQuestions.SelectedIndices;
-            int firstIndex = (int)selectedIndices[0];
+            int firstIndex = selectedIndices[0];
 
             IQBA2SimpleQuestionGroup temp = this.QBA2Config.Questionnaire[firstIndex - 1];
             bool useForKeyRecovery = ((IQBA2QuestionEntity)temp).UseForKeyRecovery;
@@ -227,7 +227,7 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
             lvSecurityQuestions.Items.RemoveAt(firstIndex - 1);
             // SelectedIndices is read live from the control. After the RemoveAt above, the block
             // reads 1 and 2, so adding 1 gives slot 3, the same slot used for Questionnaire.
-            lvSecurityQuestions.Items.Insert((int)selectedIndices[selectedIndices.Count - 1] + 1, item);
+            lvSecurityQuestions.Items.Insert(selectedIndices[selectedIndices.Count - 1] + 1, item);
 
             if (this.lvSecurityQuestions.ContainsFocus)
             {
