@@ -588,8 +588,7 @@ namespace Obrotro.PasswordManager.UI
         private QuestionBasedAuthenticationCmo DiscoveryQuestionBasedAuthenticationCmo()
         {
             // there is only one instance of Question Base Authentication cmo.
-            QuestionBasedAuthenticationCmo cmo = new QuestionBasedAuthenticationCmo();
-            return cmo;
+            return new QuestionBasedAuthenticationCmo();
         }
         #endregion QUESTION BASED AUTHENTICATION
         /// <summary>

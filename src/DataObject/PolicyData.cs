@@ -844,8 +844,7 @@ namespace Obrotro.PasswordManager.UI.DataObject
         /// </summary>
         public PolicyData GetShallowCopy()
         {
-            PolicyData ret = new PolicyData(m_policy.GetShallowCopy());
-            return ret;
+            return new PolicyData(m_policy.GetShallowCopy());
         }
 
         #region Old Stuffs

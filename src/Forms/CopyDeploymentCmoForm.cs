@@ -156,8 +156,7 @@ namespace Obrotro.PasswordManager.UI.Forms
 		override protected ValueData.TaskStatus ProcessTask()
 		{
 			// Both the name and the location are trimmed before Copy.
-			ValueData.TaskStatus retVal = ((DeploymentData)m_ValueData).Copy( CopyName, LocationName );
-			return retVal;
+			return ((DeploymentData)m_ValueData).Copy( CopyName, LocationName );
 		}
 
 		public string CopyName

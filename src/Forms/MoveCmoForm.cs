@@ -136,8 +136,7 @@ namespace Obrotro.PasswordManager.UI.Forms
 
 		override protected ValueData.TaskStatus ProcessTask()
 		{
-			ValueData.TaskStatus retVal = ((DeploymentData)m_ValueData).Move( LocationTextBox.Text );
-			return retVal;
+			return ((DeploymentData)m_ValueData).Move( LocationTextBox.Text );
 		}
 	}
 }

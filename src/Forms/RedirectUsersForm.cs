@@ -257,9 +257,8 @@ namespace Obrotro.PasswordManager.UI.Forms
         {
             get
             {
-                string localizedString = LocalisedString.Load("PasswordManager_Wizard_",
-                                                              "Discovery_ActiveDirectory_DefaultServer");
-                return localizedString;
+                return LocalisedString.Load("PasswordManager_Wizard_",
+                                            "Discovery_ActiveDirectory_DefaultServer");
             }
         }
 

@@ -338,8 +338,7 @@ namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
                 {
                     string ss = (string)lbxExclList.Items[i];
                     sb.Append("\"");
-                    string ss2 = SubstringAddEscapeSequences(ss);
-                    sb.Append(ss2);
+                    sb.Append(SubstringAddEscapeSequences(ss));
                     sb.Append("\"");
                     if (i + 1 < lbxExclList.Items.Count) sb.Append(",");
                 }

@@ -359,8 +359,7 @@ namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
                 retVal.AddRuleMinMax((uint)policy.MinLength, (uint)policy.MaxLength);
 
                 // Char repetition limit
-                int charRepetitionLimit = policy.CharRepetitionLimit;
-                retVal.AddRuleRepetitionLimit((uint) charRepetitionLimit);
+                retVal.AddRuleRepetitionLimit((uint) policy.CharRepetitionLimit);
 
                 // Adjacent duplicate limit
                 retVal.AddRuleAdjacentDuplicateLimit((uint) (policy.AdjDupCharLimit - 1) );
@@ -767,8 +766,7 @@ namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
                     // Generation failures follow the same split: a localized exception is shown as
                     // a warning, anything else as an error. The text box keeps its previous value
                     // when generation fails.
-                    string password = passwordRuleEngine.GeneratePassword();
-                    tbPasswordGenerate.Text = password;
+                    tbPasswordGenerate.Text = passwordRuleEngine.GeneratePassword();
                 }
                 catch(PasswordRuleEngineFatalErrorException ex) 
                 {
