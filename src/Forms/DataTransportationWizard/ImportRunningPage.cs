@@ -848,9 +848,9 @@ namespace Obrotro.PasswordManager.UI.Forms.DataTransportationWizard
 		/// For influence UI thread
 		/// </summary>
 		/// <param name="data">context</param>
-		/// <param name="agrs">paramters for message format</param>
+		/// <param name="args">paramters for message format</param>
 		/// <returns>selected dialog action</returns>
-		private delegate Obrotro.PasswordManager.Admin.CommonControls.DialogAction ShowUserPromptCallback(DataContainer data, params object[] agrs);
+		private delegate Obrotro.PasswordManager.Admin.CommonControls.DialogAction ShowUserPromptCallback(DataContainer data, params object[] args);
 
 		#endregion
 	}

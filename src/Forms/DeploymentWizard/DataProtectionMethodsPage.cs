@@ -59,24 +59,24 @@ namespace Obrotro.PasswordManager.UI.Forms.DeploymentWizard
             deployment = data;
 
             // Initialize the controlProtectionModel
-            string mikold;
+            string localizedName;
             // The DPAPIWithProfile text is kept aside rather than listed, because radioButtonYes
             // starts checked; its handler adds or removes the entry. The Smartcard entry is
             // selected by default.
-            foreach (SmartcardSource mik in Enum.GetValues(typeof(SmartcardSource)))
+            foreach (SmartcardSource source in Enum.GetValues(typeof(SmartcardSource)))
             {
-                mikold = LocalisedString.Load("PasswordManager_Enum_", "" + mik);
-                if (mik == SmartcardSource.DPAPIWithProfile)
+                localizedName = LocalisedString.Load("PasswordManager_Enum_", "" + source);
+                if (source == SmartcardSource.DPAPIWithProfile)
                 {
-                    DPAPIWithProfile = mikold;
+                    DPAPIWithProfile = localizedName;
                 }
                 else
                 {
-                    comboSmartcardSourceForKey.Items.Add(mikold);
-                    if (mik == SmartcardSource.Smartcard)
+                    comboSmartcardSourceForKey.Items.Add(localizedName);
+                    if (source == SmartcardSource.Smartcard)
                     {
-                        SmardCardDataProtect = mikold;
-                        comboSmartcardSourceForKey.SelectedItem = mikold;
+                        SmardCardDataProtect = localizedName;
+                        comboSmartcardSourceForKey.SelectedItem = localizedName;
                     }
                 }
             }

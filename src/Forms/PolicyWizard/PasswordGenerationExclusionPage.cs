@@ -501,11 +501,11 @@ namespace Obrotro.PasswordManager.UI.Forms.PolicyWizard
                 this.lbxExclList.Items.Clear();
                 // Empty lines are skipped. Only the first 256 (MaxNbOfSubstringsInExclList)
                 // non-empty lines are kept, and the rest are silently dropped.
-                foreach (string drunk in form.Lines)
+                foreach (string line in form.Lines)
                 {
-                    if (drunk.Length > 0)
+                    if (line.Length > 0)
                     {
-                        this.lbxExclList.Items.Add(drunk);
+                        this.lbxExclList.Items.Add(line);
                         ++cp;
                         if (cp >= MaxNbOfSubstringsInExclList)
                             break;

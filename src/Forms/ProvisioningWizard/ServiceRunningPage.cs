@@ -84,7 +84,7 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
         /// Set on the UI thread by ProcessFinish. This ends the wait loop in buttonStop_Click.
         /// </summary>
         private bool m_isProvisioningCompleted;
-        private bool m_saveToFile;
+        private bool m_reportSaved;
         private string provisionSvcURL;
         private XmlDocument spmlDocument;
         public event ProvisioningCompleteEventHandler ProvisionComplete;
@@ -457,7 +457,7 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
 
         private void buttonSaveAs_Click(object sender, System.EventArgs e)
         {
-            m_saveToFile = m_summary.ToFile();
+            m_reportSaved = m_summary.ToFile();
         }
 
         private RequestType GetRequestType(string request)
@@ -679,7 +679,7 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
             {
                 // This is true only if the last ToFile call returned true, so cancelling the save
                 // dialog still triggers the warning.
-                if (!m_saveToFile)
+                if (!m_reportSaved)
                 {
                     if (CtxButton.No == Display.Warning(@"ProvisionResultNotSaved", CtxButton.Yes | CtxButton.No, CtxButton.No))
                     {
