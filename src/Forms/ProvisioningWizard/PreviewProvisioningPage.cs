@@ -301,7 +301,7 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
 
             try
             {
-                fs = new FileStream(filename, FileMode.Open);
+                fs = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 
                 //Create the XmlReader object.
                 XmlReaderSettings settings = new XmlReaderSettings();
@@ -424,7 +424,7 @@ namespace Obrotro.PasswordManager.UI.Forms.ProvisioningWizard
             nsmgr.AddNamespace("ctxs", nsProvisionImport);
 
             int count = 0;
-            XmlElement root = (XmlElement)document.DocumentElement;
+            XmlElement root = document.DocumentElement;
             count = root.SelectNodes("//ctxs:list-credentials", nsmgr).Count;
             AddOperationCounts(list, count, "ListOperations");
 
