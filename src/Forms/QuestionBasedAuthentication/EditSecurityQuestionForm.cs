@@ -312,6 +312,7 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
                 //
                 // Update the Question's Text
                 //
+                _questionChanged = true;
                 try
                 {
                     // This sets the text only for the current LanguageId. An ArgumentException is
@@ -362,8 +363,8 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
                 //
                 ValidationIssueList validationIssues = new ValidationIssueList();
                 // Validation runs after text, length and case sensitivity are all written, so
-                // entity rules see the final values. On failure, Question still holds the edited
-                // values.
+                // entity rules see the final values. On failure, Question holds the edited values
+                // until the dialog closes without OK.
                 if (Question.Validate(validationIssues) == false)
                 {
                     //
@@ -379,6 +380,17 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
                     Display.ErrorList((string[])validationResults.ToArray(typeof(string)), "Edit_Security_Question_Validate_Error");
                     e.Cancel = true;
                 }
+            }
+            else if (_questionChanged && _isExistingQuestion)
+            {
+                // Closing without OK puts back the values the question had when the dialog opened.
+                // Text in a language the question did not have cannot be taken off again.
+                if (null != _originalText)
+                {
+                    Question[this.LanguageId] = _originalText;
+                }
+                Question.MinimumAnswerLength = _originalMinimumLength;
+                Question.IsAnswerCaseSensitive = _originalCaseSensitive;
             }
         }
 
@@ -397,6 +409,11 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
             //
             if (null != Question)
             {
+                _isExistingQuestion = true;
+                _originalText = Question[this.LanguageId];
+                _originalMinimumLength = Question.MinimumAnswerLength;
+                _originalCaseSensitive = Question.IsAnswerCaseSensitive;
+
                 // 
                 // If we are in the same language as the Admin
                 // 
@@ -469,6 +486,13 @@ namespace Obrotro.PasswordManager.UI.Forms.QuestionBasedAuthentication
         private Label lblMinimumLength;
         private string _languageId;
         private IQBA2Question _qba2Question;
+
+        /// Values of an existing question when the dialog opened.
+        private bool _isExistingQuestion = false;
+        private string _originalText;
+        private int _originalMinimumLength;
+        private bool _originalCaseSensitive;
+        private bool _questionChanged = false;
         #endregion
     }
 }
